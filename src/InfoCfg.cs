@@ -1,0 +1,7 @@
+/// <summary>
+/// Config carrying a single card for display.
+/// </summary>
+public class InfoCfg : BaseCfg {
+	public AirModel air;
+
+}
