@@ -8,10 +8,10 @@ using Unity.Helpers;
 public class ApiServer
 {
     /// <summary>
-    /// Both constants must name the same host, because the ping goes to IP_SERVER.
+    /// Both must name the same host, because the ping goes to IP_SERVER. The setting GAME_SERVER_URL replaces the address.
     /// </summary>
-    const string URL_SERVER = "http://203.0.113.10:8085";
-    const string IP_SERVER = "203.0.113.10";
+    static string URL_SERVER = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8085";
+    static string IP_SERVER = new Uri(URL_SERVER).Host;
     const string USER_CONTROLLER = "user";
     const string RATING_CONTROLLER = "rating";
     const string PACK_CONTROLLER = "pack";

@@ -57,7 +57,7 @@ public class InfoWindow : BaseWindow
 
     private void InitAir()
     {
-        Texture2D tex = AirAssets.GetInst().GetCar(config.air.id);
+        Texture2D tex = (Texture2D)AirAssets.GetInst().GetCar(config.air.id);
         // Assumes each aircraft texture is at least 1024×768; Sprite.Create throws when the rect
         // goes past the texture bounds.
         Rect rect = new Rect(0, 0, 1024, 768);

@@ -38,7 +38,7 @@ public class StartLoad : MonoBehaviour
     {
         // Waits until the first frame is rendered before opening the window.
         yield return new WaitForEndOfFrame();
-        cartoonWindow.Show();
+        cartoonWindow.Show(null);
     }
     
 
