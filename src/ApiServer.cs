@@ -10,8 +10,8 @@ public class ApiServer
     /// <summary>
     /// Both must name the same host, because the ping goes to IP_SERVER. The setting GAME_SERVER_URL replaces the address.
     /// </summary>
-    static string URL_SERVER = Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8085";
-    static string IP_SERVER = new Uri(URL_SERVER).Host;
+    static string URL_SERVER => Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://203.0.113.10:8085";
+    static string IP_SERVER => new Uri(URL_SERVER).Host;
     const string USER_CONTROLLER = "user";
     const string RATING_CONTROLLER = "rating";
     const string PACK_CONTROLLER = "pack";

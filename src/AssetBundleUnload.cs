@@ -95,9 +95,9 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			// 146 loads in total (100+7+5+9+6+4+3+4+4+4, background last) each add 0.6849315,
-			// about 100/146, so the bar reaches roughly 100 at the end.
-			progress += 0.6849315f;
+			// 143 loads in total (100+7+5+9+6+4+3+4+4, background last) each add 0.6993007,
+			// about 100/143, so the bar reaches 100 at the end.
+			progress += 0.6993007f;
 
             GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
@@ -115,7 +115,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			progress += 0.6849315f;
+			progress += 0.6993007f;
             GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
 			go.AddComponent<AudioSource>();
@@ -133,7 +133,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			progress += 0.6849315f;
+			progress += 0.6993007f;
             GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
 			go.AddComponent<AudioSource>();
@@ -149,7 +149,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			progress += 0.6849315f;
+			progress += 0.6993007f;
 
             GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
@@ -166,7 +166,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			progress += 0.6849315f;
+			progress += 0.6993007f;
 
             GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
@@ -183,7 +183,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			progress += 0.6849315f;
+			progress += 0.6993007f;
 
 			GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
@@ -200,7 +200,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			progress += 0.6849315f;
+			progress += 0.6993007f;
 
             GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
@@ -217,7 +217,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			if (request1 == null)
 				yield break;
 			yield return StartCoroutine(request1);
-			progress += 0.6849315f;
+			progress += 0.6993007f;
 
             GameObject go = Instantiate(new GameObject());
 			go.SetActive(false);
@@ -235,7 +235,7 @@ public class AssetBundleUnload : MonoBehaviour {
             if (request1 == null)
                 yield break;
             yield return StartCoroutine(request1);
-            progress += 0.6849315f;
+            progress += 0.6993007f;
 
             GameObject go = Instantiate(new GameObject());
             go.SetActive(false);
@@ -252,7 +252,7 @@ public class AssetBundleUnload : MonoBehaviour {
 		if (requestBG == null)
 			yield break;
 		yield return StartCoroutine(requestBG);
-		progress += 0.6849315f;
+		progress += 0.6993007f;
 
 		BG = Instantiate(new GameObject());
 		BG.SetActive(false);

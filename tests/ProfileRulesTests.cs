@@ -17,6 +17,7 @@ public class ProfileRulesTests
 {
     public ProfileRulesTests()
     {
+        Game.Reset();
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString()));
     }
 

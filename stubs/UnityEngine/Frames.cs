@@ -92,7 +92,7 @@ namespace UnityEngine
                         return true;
                 foreach (Coroutine c in routines)
                 {
-                    if (c.done || c.wait is Coroutine)
+                    if (c.done || (c.wait is Coroutine && !((Coroutine)c.wait).done))
                         continue;
                     if (!(c.wait is WaitForSeconds) || c.resumeTime - time <= 1f)
                         return true;

@@ -59,7 +59,7 @@ namespace UnityEngine
         {
             if (progress < 0.9f)
             {
-                progress = Mathf.Min(0.9f, progress + 0.15f);
+                progress = Mathf.Min(0.9f, progress + 0.25f);
                 return;
             }
             Frames.sceneLoad = null;
