@@ -87,7 +87,7 @@ static class GameConsole
                 Swipe(new Vector2(Number(argument), Number(rest)));
                 return null;
             case "turn":
-                Transform card = Pick(UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => Matches(GroupOf(x.gameObject), x.name, argument)).ToList(), argument);
+                Transform card = Pick(UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => Matches(GroupOf(x.gameObject), NameOf(x), argument)).ToList(), argument);
                 Vector3 angles = card.eulerAngles;
                 card.rotation = Quaternion.Euler(Number(rest), angles.y, angles.z);
                 return null;
@@ -166,6 +166,8 @@ static class GameConsole
         List<Item> items = Collect();
         foreach (Item item in items)
         {
+            if (item.component is Text && item.label == "")
+                continue;
             if (item.group != group)
                 text.AppendLine("== " + (group = item.group) + " ==");
             if (item.component is Text)
@@ -199,21 +201,29 @@ static class GameConsole
         if (!node.gameObject.activeInHierarchy)
             return;
         var text = node.GetComponent<Text>();
-        if (text != null && text.enabled && !string.IsNullOrEmpty(text.text))
+        if (text != null && text.enabled)
         {
             if (button != null)
                 button.label = (button.label + " " + text.text).Trim();
             else
-                items.Add(new Item { group = GroupOf(node.gameObject), name = node.name, component = text, label = text.text });
+                items.Add(new Item { group = GroupOf(node.gameObject), name = NameOf(node), component = text, label = text.text ?? "" });
         }
         var slider = node.GetComponent<Slider>();
         if (slider != null)
-            items.Add(new Item { group = GroupOf(node.gameObject), name = node.name, component = slider, label = slider.value + " (" + slider.minValue + ".." + slider.maxValue + ")" });
+            items.Add(new Item { group = GroupOf(node.gameObject), name = NameOf(node), component = slider, label = slider.value + " (" + slider.minValue + ".." + slider.maxValue + ")" });
         var clickable = node.GetComponent<Button>();
         if (clickable != null && clickable.enabled)
-            items.Add(button = new Item { group = GroupOf(node.gameObject), name = node.name, component = clickable });
+            items.Add(button = new Item { group = GroupOf(node.gameObject), name = NameOf(node), component = clickable });
         for (int i = 0; i < node.childCount; i++)
             Walk(node.GetChild(i), button, items);
+    }
+
+    /// <summary>
+    /// A copy goes by the name of what it was copied from.
+    /// </summary>
+    static string NameOf(Transform node)
+    {
+        return node.name.Replace("(Clone)", "");
     }
 
     /// <summary>
@@ -225,10 +235,10 @@ static class GameConsole
         for (Transform t = go.transform; t != null; t = t.parent)
         {
             if (t.GetComponent<BaseWindow>() != null)
-                return t.name;
+                return NameOf(t);
             if (owner == null && t.GetComponents<MonoBehaviour>().Any(c => c.GetType().Assembly == typeof(General).Assembly))
                 owner = t;
         }
-        return (owner ?? go.transform.root).name;
+        return NameOf(owner ?? go.transform.root);
     }
 }

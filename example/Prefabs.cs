@@ -59,7 +59,7 @@ static partial class Scenes
     /// </summary>
     static GameObject ExpendablePrefab(Transform prefabs)
     {
-        var item = Ui.Add<ExpendableUIPrefab>(prefabs, "Expendable");
+        var item = Ui.Add<ExpendableUIPrefab>(prefabs, "Item");
         Ui.Clickable(item.gameObject, item.OnClick);
         Ui.Set(item, "iconImage", Ui.Image(item.transform, "Icon"));
         Ui.Set(item, "desText", Ui.Text(item.transform, "Description"));
@@ -79,7 +79,7 @@ static partial class Scenes
 
     static GameObject CartoonPrefab(Transform prefabs)
     {
-        var cartoon = Ui.Add<CartoonUIPrefab>(prefabs, "Cartoon");
+        var cartoon = Ui.Add<CartoonUIPrefab>(prefabs, "Comic");
         Ui.Clickable(cartoon.gameObject, cartoon.OnClick);
         Ui.Set(cartoon, "iconImage", Ui.Image(cartoon.transform, "Icon"));
         Ui.Set(cartoon, "costText", Ui.Text(cartoon.transform, "Name"));
@@ -97,6 +97,7 @@ static partial class Scenes
         level.lockTextColor = Grey;
         level.unlockTextColor = Color.white;
         level.lockBg = Ui.Image(t, "Lock");
+        Ui.Text(level.lockBg.transform, "Caption", "@LEVEL_LOCKED@");
         level.bg = Ui.Image(t, "Open");
         level.lockStarsBGPanel = (RectTransform)Ui.Node(t, "LockStars").transform;
         level.unlockStarsBgPanel = (RectTransform)Ui.Node(t, "OpenStars").transform;

@@ -3,6 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -12,8 +17,34 @@ using System.Runtime.CompilerServices;
 /// </summary>
 static class Game
 {
+    public const string NoServer = "http://127.0.0.1:1";
+
     public static string Save;
+    public static string Url;
     public static StringWriter Log;
+
+    static string server;
+
+    /// <summary>
+    /// The game server's stand-in that most tests share.
+    /// </summary>
+    public static string Server
+    {
+        get { return server ?? (server = NewServer()); }
+    }
+
+    /// <summary>
+    /// Another stand-in of the game server, on a free loopback port, for a test that needs one of its own.
+    /// </summary>
+    public static string NewServer()
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        new GameServer().Start(url);
+        return url;
+    }
 
     static Dictionary<FieldInfo, object> firstValues = new Dictionary<FieldInfo, object>();
 
@@ -50,14 +81,32 @@ static class Game
     /// <summary>
     /// A new save folder unless one is given (the next start of the same player).
     /// </summary>
-    public static string Start(string save = null, string server = "http://127.0.0.1:1")
+    public static string Start(string save = null, string url = null)
     {
         Reset();
         Save = save ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString());
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", Save);
-        Environment.SetEnvironmentVariable("GAME_SERVER_URL", server);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", Url = url ?? Server);
         Log = new StringWriter();
         return GameConsole.Start(Log);
+    }
+
+    /// <summary>
+    /// Asks the server stand-in directly, as another client would; its "result".
+    /// </summary>
+    public static JsonNode Ask(string controller, string method, object data, string url = null)
+    {
+        using (var client = new HttpClient())
+        {
+            string body = JsonSerializer.Serialize(new { controller, method, data });
+            HttpResponseMessage answer = client.PostAsync(url ?? Server, new StringContent(body)).Result;
+            return JsonNode.Parse(answer.Content.ReadAsStringAsync().Result)["result"];
+        }
+    }
+
+    public static T Find<T>() where T : UnityEngine.Object
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>()[0];
     }
 
     /// <summary>
