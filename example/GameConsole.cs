@@ -184,6 +184,12 @@ static class GameConsole
             else
                 text.AppendLine("[" + name + "]" + (item.label == "" ? "" : " " + item.label) + (((Button)item.component).interactable ? "" : " (disabled)"));
         }
+        // The bodies the camera sees (the cards), with how far each is laid over about its x axis.
+        MeshRenderer[] bodies = UnityEngine.Object.FindObjectsOfType<MeshRenderer>();
+        if (bodies.Length > 0)
+            text.AppendLine("== 3D ==");
+        for (int i = 0; i < bodies.Length; i++)
+            text.AppendLine(NameOf(bodies[i].transform) + "#" + (i + 1) + " " + Mathf.RoundToInt(bodies[i].transform.eulerAngles.x) + "°");
         return text.ToString();
     }
 

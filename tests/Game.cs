@@ -104,6 +104,17 @@ static class Game
         }
     }
 
+    /// <summary>
+    /// Makes the player's pack these cars of the table.
+    /// </summary>
+    public static void Pack(params int[] ids)
+    {
+        foreach (AirModel car in General.GetPack().ToArray())
+            while (General.Has(car))
+                General.Remove(car);
+        General.Add(ids.Select(id => AirManager.Inst.CreateAirModel(id)).ToArray());
+    }
+
     public static T Find<T>() where T : UnityEngine.Object
     {
         return UnityEngine.Object.FindObjectsOfType<T>()[0];

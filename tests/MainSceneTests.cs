@@ -133,11 +133,12 @@ public class MainSceneTests
         Assert.Contains("[Start] Start (disabled)", Game.Do("click Car#1"));
         Assert.Contains("[Start] Start\n", Game.Do("click Car#1", "click Car#4").Replace("\r", ""));
         Assert.Contains("[Start] Start (disabled)", Game.Do("click Car#2"));
+        int car = General.GetPack(true)[3].id;
         Game.Do("click Car#2", "click Start", "click Start");
         Assert.Equal(11, General.GetEnergy());
         Game.Do("wait 3");
         Assert.Equal("Level_1_1", ScenesManager.CurScene);
-        Assert.Contains(Battle.Pack, a => a.power == 5 && a.shirt == General.GetSelectedShirtId());
+        Assert.Contains(Battle.Pack, a => a.id == car && a.shirt == General.GetSelectedShirtId());
     }
 
     [Fact]
