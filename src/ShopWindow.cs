@@ -27,6 +27,7 @@ public class ShopWindow : BaseWindow
 		CustomUIPrefab.ClickActionEvent += OnShirtSelected;
         BoostUIPrefab.ClickActionEvent += OnBoostSelected;
         ExpendableUIPrefab.ClickActionEvent += OnExpendableSelected;  
+        BuyItemUIPrefab.ClickActionEvent += OnBuyItemSelected;
         // When coins run out the shop switches to the coin-purchase tab.
         Trade.EndedCoinsActionEvent += OnEndedCoins;
 	}
@@ -49,6 +50,7 @@ public class ShopWindow : BaseWindow
 		CustomUIPrefab.ClickActionEvent -= OnShirtSelected;
         BoostUIPrefab.ClickActionEvent -= OnBoostSelected;
         ExpendableUIPrefab.ClickActionEvent -= OnExpendableSelected;
+        BuyItemUIPrefab.ClickActionEvent -= OnBuyItemSelected;
         Trade.EndedCoinsActionEvent -= OnEndedCoins;
 	}
 
@@ -69,6 +71,16 @@ public class ShopWindow : BaseWindow
 		ConfirmWindow.ChooseActionEvent += OnChoseExpendable;
         confirmWindow.Show(null);
 	}
+
+    private void OnBuyItemSelected (BuyModel model)
+    {
+        // The pack's name is the store's product id; only a paid purchase adds its coins.
+        Billing.Store.Purchase(model.name, delegate (bool paid) {
+            if (paid) {
+                Trade.Buy(model);
+            }
+        });
+    }
 
     private void OnBoostSelected (BoostModel model)
     {

@@ -188,6 +188,24 @@ public class MainSceneTests
     }
 
     [Fact]
+    public void CoinPacksAreListedWithLocalPricesAndBoughtOnlyWhenTheStoreAnswersPaid()
+    {
+        Game.Start();
+        string screen = Game.Do("click Shop", "click BuyItems");
+        int[] coins = { 330, 1000, 3000, 9000, 27000, 81000 };
+        int[] prices = { 1, 2, 5, 10, 15, 26 };
+        for (int pack = 0; pack < 6; pack++)
+            Assert.Contains("[CoinPack#" + (pack + 1) + "] " + coins[pack].ToString("N0") + " " + string.Format(T("PURCHASE_TEXT"), prices[pack]) + "\n", screen.Replace("\r", ""));
+
+        Game.Do("click CoinPack#6");
+        Assert.Equal("coin_package_6", Billing.Store.LastRequest);
+        Assert.Equal(600, General.GetCoins());
+        Billing.Store.AnswerPaid(true);
+        Game.Do("click CoinPack#2");
+        Assert.Equal(1600, General.GetCoins());
+    }
+
+    [Fact]
     public void TooFewCoinsTurnTheShopToTheCoinTab()
     {
         Game.Start();
