@@ -101,7 +101,7 @@ public class GraphicsTests
         RawVertexBuffer bevelled = Outline(clockwise, PathOutliner.Direction.Forward, PathOutliner.Join.Bevel);
         Assert.Equal(8 * 4, bevelled.size);
         // The corner's point (-2, 12) is cut by an edge at the pass's distance, 2 (√2 - 1) from each side's end.
-        float cut = 2 * (Mathf.Sqrt(2) - 1);
+        float cut = 2 * ((float)Math.Sqrt(2) - 1);
         Assert.False(Has(bevelled, -2, 12));
         Assert.True(Has(bevelled, -2, 10 + cut) && Has(bevelled, -cut, 12));
         Assert.True(Has(Outline(clockwise, PathOutliner.Direction.Forward, PathOutliner.Join.Miter), -2, 12));

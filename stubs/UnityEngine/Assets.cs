@@ -6,11 +6,6 @@ namespace UnityEngine
     {
         public byte[] bytes { get; private set; }
 
-        public string text
-        {
-            get { return System.Text.Encoding.UTF8.GetString(bytes); }
-        }
-
         internal TextAsset(byte[] bytes)
         {
             this.bytes = bytes;
@@ -42,11 +37,13 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
+        /// <summary>
+        /// The pivot only places the sprite when it is drawn, which the stand-in renderer does not.
+        /// </summary>
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture == null ? "" : texture.name };
+            return new Sprite { texture = texture, rect = rect, name = texture == null ? "" : texture.name };
         }
     }
 

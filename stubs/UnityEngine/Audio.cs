@@ -5,7 +5,6 @@ namespace UnityEngine
 {
     public enum FFTWindow
     {
-        Rectangular,
         BlackmanHarris
     }
 
@@ -53,7 +52,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Magnitudes of a discrete Fourier transform over the twice as many samples that end at the playing position.
+        /// Magnitudes of a discrete Fourier transform, under the Blackman-Harris window (the one the game asks for),
+        /// over the twice as many samples that end at the playing position.
         /// </summary>
         public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
         {
@@ -65,7 +65,7 @@ namespace UnityEngine
                 for (int j = 0; j < size && isPlaying; j++)
                 {
                     int index = ((position - size + j) % m_Clip.samples + m_Clip.samples) % m_Clip.samples;
-                    double x = m_Clip.data[index * m_Clip.channels + channel] * Weight(window, j, size);
+                    double x = m_Clip.data[index * m_Clip.channels + channel] * BlackmanHarris(j, size);
                     re += x * Math.Cos(2 * Math.PI * j * k / size);
                     im -= x * Math.Sin(2 * Math.PI * j * k / size);
                 }
@@ -73,10 +73,8 @@ namespace UnityEngine
             }
         }
 
-        static double Weight(FFTWindow window, int j, int size)
+        static double BlackmanHarris(int j, int size)
         {
-            if (window == FFTWindow.Rectangular)
-                return 1;
             double t = 2 * Math.PI * j / (size - 1);
             return 0.35875 - 0.48829 * Math.Cos(t) + 0.14128 * Math.Cos(2 * t) - 0.01168 * Math.Cos(3 * t);
         }

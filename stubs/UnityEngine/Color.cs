@@ -1,6 +1,5 @@
 // Stand-in for Unity's Color and Color32: RGBA colours as floats and as bytes.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -28,15 +27,9 @@ namespace UnityEngine
         }
 
         public static Color white => new Color(1f, 1f, 1f, 1f);
-        public static Color black => new Color(0f, 0f, 0f, 1f);
-        public static Color clear => new Color(0f, 0f, 0f, 0f);
         public static Color red => new Color(1f, 0f, 0f, 1f);
-        public static Color green => new Color(0f, 1f, 0f, 1f);
-        public static Color blue => new Color(0f, 0f, 1f, 1f);
 
-        public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
         public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-        public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
 
         // Approximate, like Unity (which compares colours as 4-vectors): squared distance below 1e-10.
         public static bool operator ==(Color x, Color y)
@@ -57,13 +50,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => HashCode.Combine(r, g, b, a);
 
-        public override string ToString()
-        {
-            return "RGBA(" + r.ToString("F3", CultureInfo.InvariantCulture) + ", "
-                + g.ToString("F3", CultureInfo.InvariantCulture) + ", "
-                + b.ToString("F3", CultureInfo.InvariantCulture) + ", "
-                + a.ToString("F3", CultureInfo.InvariantCulture) + ")";
-        }
     }
 
     public struct Color32

@@ -8,9 +8,7 @@ namespace UnityEngine
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch

@@ -139,20 +139,5 @@ namespace UnityEngine
                 v.y + q.w * ty + (q.z * tx - q.x * tz),
                 v.z + q.w * tz + (q.x * ty - q.y * tx));
         }
-
-        // Like Unity: equal when the dot product exceeds 1 - 1e-6.
-        public static bool operator ==(Quaternion a, Quaternion b)
-        {
-            return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w > 1f - 1e-6f;
-        }
-
-        public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
-        public override bool Equals(object other)
-        {
-            return other is Quaternion q && x.Equals(q.x) && y.Equals(q.y) && z.Equals(q.z) && w.Equals(q.w);
-        }
-
-        public override int GetHashCode() => HashCode.Combine(x, y, z, w);
     }
 }

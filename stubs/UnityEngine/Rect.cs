@@ -1,5 +1,4 @@
 // Stand-in for Unity's Rect: an axis-aligned rectangle given by position and size.
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -48,20 +47,7 @@ namespace UnityEngine
         public float yMax => m_Y + m_Height;
         public Vector2 position => new Vector2(m_X, m_Y);
         public Vector2 size => new Vector2(m_Width, m_Height);
-        public Vector2 center => new Vector2(m_X + m_Width / 2f, m_Y + m_Height / 2f);
 
-        // Min edges inclusive, max edges exclusive.
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
 
-        public override string ToString()
-        {
-            return "(x:" + m_X.ToString("F2", CultureInfo.InvariantCulture)
-                + ", y:" + m_Y.ToString("F2", CultureInfo.InvariantCulture)
-                + ", width:" + m_Width.ToString("F2", CultureInfo.InvariantCulture)
-                + ", height:" + m_Height.ToString("F2", CultureInfo.InvariantCulture) + ")";
-        }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Vector2, Vector3 and Vector4: real vector math.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -18,7 +17,6 @@ namespace UnityEngine
         public static Vector2 zero => new Vector2(0f, 0f);
         public static Vector2 one => new Vector2(1f, 1f);
         public static Vector2 right => new Vector2(1f, 0f);
-        public static Vector2 up => new Vector2(0f, 1f);
 
         public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
@@ -64,9 +62,7 @@ namespace UnityEngine
 
         public static Vector2 operator +(Vector2 a, Vector2 b) => new Vector2(a.x + b.x, a.y + b.y);
         public static Vector2 operator -(Vector2 a, Vector2 b) => new Vector2(a.x - b.x, a.y - b.y);
-        public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
-        public static Vector2 operator *(float d, Vector2 a) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
 
         // Approximate equality, as in Unity: squared distance below 1e-10.
@@ -89,11 +85,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => HashCode.Combine(x, y);
 
-        public override string ToString()
-        {
-            return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", "
-                + y.ToString("F1", CultureInfo.InvariantCulture) + ")";
-        }
     }
 
     public struct Vector3
@@ -114,9 +105,6 @@ namespace UnityEngine
         public static Vector3 up => new Vector3(0f, 1f, 0f);
         public static Vector3 down => new Vector3(0f, -1f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
-        public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
 
         public float sqrMagnitude => x * x + y * y + z * z;
         public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
@@ -161,7 +149,6 @@ namespace UnityEngine
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 
-        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
         public static void OrthoNormalize(ref Vector3 normal, ref Vector3 tangent)
         {
@@ -186,7 +173,6 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
-        public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
 
         // Approximate equality, as in Unity: squared distance below 1e-10.
         public static bool operator ==(Vector3 a, Vector3 b)
@@ -206,12 +192,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => HashCode.Combine(x, y, z);
 
-        public override string ToString()
-        {
-            return "(" + x.ToString("F1", CultureInfo.InvariantCulture) + ", "
-                + y.ToString("F1", CultureInfo.InvariantCulture) + ", "
-                + z.ToString("F1", CultureInfo.InvariantCulture) + ")";
-        }
     }
 
     public struct Vector4
