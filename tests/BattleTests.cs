@@ -299,9 +299,7 @@ public class BattleTests
     {
         string url = Game.NewServer();
         Game.Start(null, url);
-        string rival = (string)Game.Ask("user", "registration", 0, url);
-        Game.Ask("user", "update", new { user_id = rival, name = "Rival", coins = 0, wins = 0, losses = 0 }, url);
-        Game.Ask("pack", "save", new { user_id = rival, strength = 5, value = new PackSaveRequest(new[] { AirManager.Inst.CreateAirModel(22) }).value }, url);
+        Game.Player(url, "Rival", 22);
         Game.Pack(21);
         string screen = Game.Do("click MainWindow/PvP", "slide Power 5", "click PvPWindow/Start", "click Car#1", "click Start", "wait 3");
         Assert.Contains("Title: " + T("STATISTIC_LEVEL_GAME_TYPE_2"), screen);

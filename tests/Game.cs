@@ -105,6 +105,21 @@ static class Game
     }
 
     /// <summary>
+    /// Another player on that server, with this name and, if given, these cars saved as the game saves a pack.
+    /// </summary>
+    public static string Player(string url, string name, params int[] pack)
+    {
+        string id = (string)Ask("user", "registration", 0, url);
+        Ask("user", "update", new { user_id = id, name, coins = 0, wins = 0, losses = 0 }, url);
+        if (pack.Length > 0)
+        {
+            var save = new PackSaveRequest(pack.Select(car => AirManager.Inst.CreateAirModel(car)).ToArray());
+            Ask("pack", "save", new { user_id = id, save.strength, save.value }, url);
+        }
+        return id;
+    }
+
+    /// <summary>
     /// Makes the player's pack these cars of the table.
     /// </summary>
     public static void Pack(params int[] ids)

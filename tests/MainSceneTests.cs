@@ -258,7 +258,7 @@ public class MainSceneTests
         Game.Do("click Custom", "click CardBack#2");
         Assert.Equal(3, General.GetSelectedShirtId());
         Assert.All(General.GetPack(), a => Assert.Equal(3, a.shirt));
-        string rival = (string)Game.Ask("user", "registration", 0, Game.Url);
+        string rival = Game.Player(Game.Url, "Rival");
         Assert.Contains("!shirt!:3", (string)Game.Ask("battle", "find", new { user_id = rival, from_strength = 1, to_strength = 1000 }, Game.Url)["pack_value"]);
 
         PlayerPrefs.SetInt("CartoonOpen1", 0);
@@ -331,5 +331,8 @@ public class MainSceneTests
         Assert.Equal(sound.shopMusic, sound.GetComponents<AudioSource>().First(s => s.loop).clip);
         Game.Do("click ShopWindow/Close");
         Assert.Equal(sound.menuMusic, sound.GetComponents<AudioSource>().First(s => s.loop).clip);
+
+        Game.Do("click PvE", "click Phase1", "click Level#1", "click Car#4", "click Start", "wait 3");
+        Assert.Equal(SoundManager.Inst.levelMusic_1, Camera.main.GetComponents<AudioSource>().First(s => s.loop).clip);
     }
 }

@@ -14,13 +14,11 @@ public class ServerTests
         return LanguageManager.Instance.GetTextValue(key);
     }
 
-    static string Player(string url, string name, int pve, int pvp)
+    static void Rated(string url, string name, int pve, int pvp)
     {
-        string id = (string)Game.Ask("user", "registration", 0, url);
-        Game.Ask("user", "update", new { user_id = id, name, coins = 0, wins = 0, losses = 0 }, url);
+        string id = Game.Player(url, name);
         Game.Ask("rating", "insert", new { user_id = id, type = "pve", value = pve }, url);
         Game.Ask("rating", "insert", new { user_id = id, type = "pvp", value = pvp }, url);
-        return id;
     }
 
     [Fact]
@@ -64,10 +62,7 @@ public class ServerTests
     {
         string url = Game.NewServer();
         Game.Start(null, url);
-        string rival = (string)Game.Ask("user", "registration", 0, url);
-        Game.Ask("user", "update", new { user_id = rival, name = "Rival", coins = 0, wins = 0, losses = 0 }, url);
-        AirModel[] pack = { AirManager.Inst.CreateAirModel(31), AirManager.Inst.CreateAirModel(32), AirManager.Inst.CreateAirModel(33) };
-        Game.Ask("pack", "save", new { user_id = rival, strength = 30, value = new PackSaveRequest(pack).value }, url);
+        Game.Player(url, "Rival", 31, 32, 33);
 
         string screen = Game.Do("click MainWindow/PvP", "slide Power 20", "click PvPWindow/Start");
         Assert.Contains("Error: " + T("PVP_NOT_FOUND"), screen);
@@ -85,8 +80,8 @@ public class ServerTests
     public void RatingListsPveThenPvpTopsWithNamesAndMarksTheOwnRow()
     {
         string url = Game.NewServer();
-        Player(url, "Alice", 40, 7);
-        Player(url, "Bob", 30, 0);
+        Rated(url, "Alice", 40, 7);
+        Rated(url, "Bob", 30, 0);
         Game.Start(null, url);
         Level.Add(new LevelModel { phase = 1, level = 1, stars = 3 });
 
