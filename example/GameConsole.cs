@@ -25,7 +25,7 @@ static class GameConsole
     }
 
     /// <summary>
-    /// Registers the scenes and loads scene 0; prints the loading bar every ten percent until the game waits.
+    /// Registers the scenes and loads scene 0; prints the loading bar every five percent until the game waits.
     /// </summary>
     public static string Start(TextWriter log)
     {
