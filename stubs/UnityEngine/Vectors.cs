@@ -18,39 +18,19 @@ namespace UnityEngine
         public static Vector2 one => new Vector2(1f, 1f);
         public static Vector2 right => new Vector2(1f, 0f);
 
-        public float sqrMagnitude => x * x + y * y;
         public float magnitude => (float)Math.Sqrt(x * x + y * y);
 
-        public Vector2 normalized
-        {
-            get
-            {
-                Vector2 v = this;
-                v.Normalize();
-                return v;
-            }
-        }
+        public Vector2 normalized => ((Vector3)this).normalized;
 
-        // Like Unity, a magnitude below 1e-5 counts as zero and yields the zero vector.
         public void Normalize()
         {
-            float m = magnitude;
-            if (m > 1e-5f)
-            {
-                x /= m;
-                y /= m;
-            }
-            else
-            {
-                x = 0f;
-                y = 0f;
-            }
+            this = normalized;
         }
 
         // Unsigned angle in degrees, 0..180.
         public static float Angle(Vector2 from, Vector2 to)
         {
-            double denominator = Math.Sqrt((double)from.sqrMagnitude * to.sqrMagnitude);
+            double denominator = (double)from.magnitude * to.magnitude;
             if (denominator < 1e-15)
             {
                 return 0f;
