@@ -12,7 +12,7 @@ using UnityEngine.UI;
 
 static class GameConsole
 {
-    public const string Help = "commands: click NAME | type NAME TEXT | slide NAME VALUE | swipe DX DY | turn NAME X | wait SECONDS | quit";
+    public const string Help = "commands: click NAME | type NAME TEXT | slide NAME VALUE | swipe DX DY | turn NAME X | land NAME | fly NAME OBJECT | wait SECONDS | quit";
 
     public static bool quit;
 
@@ -87,9 +87,15 @@ static class GameConsole
                 Swipe(new Vector2(Number(argument), Number(rest)));
                 return null;
             case "turn":
-                Transform card = Pick(UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => Matches(GroupOf(x.gameObject), NameOf(x), argument)).ToList(), argument);
+                Transform card = Body(argument);
                 Vector3 angles = card.eulerAngles;
                 card.rotation = Quaternion.Euler(Number(rest), angles.y, angles.z);
+                return null;
+            case "land":
+                Physics.Collide(Body(argument).gameObject, Body("Floor").gameObject);
+                return null;
+            case "fly":
+                Body(argument).position = Body(rest).position;
                 return null;
             case "wait":
                 Frames.Run(Number(argument));
@@ -132,6 +138,14 @@ static class GameConsole
         if (groups.Count > 1 && !key.Contains("/"))
             throw new ArgumentException("which one: " + string.Join(", ", groups) + "?");
         return Pick(items, key);
+    }
+
+    /// <summary>
+    /// An object of the scene by NAME, Group/NAME, #N.
+    /// </summary>
+    static Transform Body(string key)
+    {
+        return Pick(UnityEngine.Object.FindObjectsOfType<Transform>().Where(x => Matches(GroupOf(x.gameObject), NameOf(x), key)).ToList(), key);
     }
 
     static bool Matches(string group, string name, string key)

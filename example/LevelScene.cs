@@ -1,5 +1,5 @@
-// The "Level_<phase>_<level>" scenes (one builder; "Level_2_0" is training): the column and its cards, the
-// controllers of the battle, the statistics panel, and the prefabs the battle loads from Resources.
+// The "Level_<phase>_<level>" scenes (one builder; "Level_2_0" is training): the column and its cards, the floor,
+// the controllers of the battle, the statistics panel, and the prefabs the battle loads from Resources.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,8 +46,12 @@ static partial class Scenes
         card.AddComponent<AirController>();
         card.AddComponent<AirPrefab>();
         level.airPrefab = card;
+        var floor = new GameObject("Floor");
+        floor.transform.position = new Vector3(0, -3, 0);
+        floor.AddComponent<BoxCollider>();
+        // The black zone circles the white one on the floor.
         zones.whiteZone = new GameObject("WhiteZone");
-        zones.whiteZone.transform.position = new Vector3(0, -3, 3);
+        zones.whiteZone.transform.position = new Vector3(0, -3, 0);
         zones.blackZone = new GameObject("BlackZone");
         zones.blackZone.transform.position = new Vector3(0, -3, -3);
         zones.blackZone.AddComponent<BoxCollider>();

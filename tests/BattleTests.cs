@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using SmartLocalization;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The battle's jobs, played from the console; a "turn" lays a card over where physics would.
+/// The battle's jobs, played from the console; "turn", "land" and "fly" do what physics would.
 /// </summary>
 public class BattleTests
 {
@@ -52,19 +51,22 @@ public class BattleTests
         return UnityEngine.Object.FindObjectsOfType<AirController>().First(c => c.Model.id == id);
     }
 
-    static string Turn(int id)
+    /// <summary>
+    /// The console's name of the card of this car.
+    /// </summary>
+    static string Name(int id)
     {
-        return "turn AirPrefab#" + (Array.FindIndex(UnityEngine.Object.FindObjectsOfType<AirController>(), c => c.Model.id == id) + 1) + " 250";
+        return "AirPrefab#" + (Array.FindIndex(UnityEngine.Object.FindObjectsOfType<AirController>(), c => c.Model.id == id) + 1);
     }
 
-    /// <summary>
-    /// What physics would report when a card lands on the floor: it is off the deck.
-    /// </summary>
-    static void Falls(int id)
+    static string Turn(int id)
     {
-        var landing = new Collision();
-        typeof(Collision).GetProperty("gameObject").SetValue(landing, new GameObject("Floor"));
-        typeof(AirController).GetMethod("OnCollisionEnter", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Card(id), new object[] { landing });
+        return "turn " + Name(id) + " 250";
+    }
+
+    static string Land(int id)
+    {
+        return "land " + Name(id);
     }
 
     static ProgressController Progress
@@ -132,9 +134,7 @@ public class BattleTests
     public void LeaderWinsTheCardsKnockedToTheFloor()
     {
         FightFromDetect(4, 13, 14);
-        Game.Do("click StepPanel/Start", "swipe 0 300", Turn(4));
-        Falls(13);
-        string screen = Game.Do("wait 5");
+        string screen = Game.Do("click StepPanel/Start", "swipe 0 300", Turn(4), Land(13), "wait 5");
         Assert.Contains("Shower: " + T("SHOWER_SKILL_4"), screen);
         Assert.Contains("YouWon: 2", screen);
         Assert.True(Card(14).InGame);
@@ -144,10 +144,7 @@ public class BattleTests
     public void JokerTurnsOverTheCardsKnockedToTheFloor()
     {
         FightFromDetect(15, 13, 1);
-        Game.Do("click StepPanel/Start", "swipe 0 300", Turn(15), Turn(13));
-        Falls(13);
-        Falls(1);
-        string screen = Game.Do("wait 5");
+        string screen = Game.Do("click StepPanel/Start", "swipe 0 300", Turn(15), Turn(13), Land(13), Land(1), "wait 5");
         Assert.Contains("Shower: " + T("SHOWER_SKILL_5"), screen);
         Assert.Contains("YouWon: 2", screen);
         Assert.True(Card(13).InGame);
@@ -167,7 +164,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void OneDoublerCountsAndShowsOnceWhileTwoHoldTheirCardsOnTheColumn()
+    public void OneDoublerCountsAndShowsOnceWhileTwoHoldTheirCardsOnTheColumnUntilBothLand()
     {
         FightFromDetect(18, 13, 1);
         string screen = Game.Do("click StepPanel/Start", "swipe 0 300", Turn(18), "wait 5");
@@ -187,6 +184,29 @@ public class BattleTests
         Assert.Contains("Shower: " + T("SHOWER_SKILL_3"), screen);
         Assert.Contains("YouWon: 1", screen);
         Assert.True(Card(18).InGame);
+
+        // Both off the deck: the turned one counts, here for the rival.
+        screen = Game.Do("wait 3", Turn(18), Land(18), Land(38), "wait 5");
+        Assert.Contains("RivalWon: 1", screen);
+        Assert.False(Card(18).InGame);
+    }
+
+    [Fact]
+    public void StruckCardFlyingThroughTheWhiteZoneWinsThreeStars()
+    {
+        FightFromDetect(21);
+        Game.Do("click StepPanel/Start", "swipe 0 300", "fly AirPrefab#4 WhiteZone", "wait 5", "wait 3");
+        Assert.All(Game.Find<WinWindow>().stars, s => Assert.True(s.IsActive));
+        Assert.Equal(3, Level.GetLevel(1, 1).stars);
+    }
+
+    [Fact]
+    public void StruckCardFlyingThroughTheBlackZoneThrowsTheStepsCountAway()
+    {
+        FightFromDetect(21);
+        string screen = Game.Do("click StepPanel/Start", "swipe 0 300", "turn AirPrefab#4 250", "fly AirPrefab#3 BlackZone", "wait 5");
+        Assert.Contains("YouWon: 0", screen);
+        Assert.True(Game.Find<LevelController>().GetAirs().All(c => c.InGame));
     }
 
     [Fact]

@@ -268,21 +268,22 @@ namespace UnityEngine
         /// <summary>
         /// Calls a message by name: the most derived declaration, public or not, as Unity does.
         /// </summary>
-        internal static void Send(MonoBehaviour behaviour, string message)
+        internal static void Send(MonoBehaviour behaviour, string message, params object[] arguments)
         {
             MethodInfo method;
-            string key = behaviour.GetType().FullName + "." + message;
+            string key = behaviour.GetType().FullName + "." + message + "/" + arguments.Length;
             if (!messages.TryGetValue(key, out method))
             {
+                Type[] types = Array.ConvertAll(arguments, a => a.GetType());
                 for (Type t = behaviour.GetType(); method == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                    method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                    method = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, types, null);
                 messages[key] = method;
             }
             if (method == null)
                 return;
             try
             {
-                method.Invoke(behaviour, null);
+                method.Invoke(behaviour, arguments);
             }
             catch (TargetInvocationException e)
             {

@@ -1,7 +1,27 @@
-// Stand-in for Unity's physics: bodies keep their velocity but do not move, and no collisions are raised (a host
-// sets a card's rotation where physics would flip it).
+// Stand-in for Unity's physics: bodies keep their velocity but do not move (a host sets a card's rotation where
+// physics would flip it, its position where it would fly through a zone), and a host raises a collision where a body
+// would land.
 namespace UnityEngine
 {
+    public static class Physics
+    {
+        /// <summary>
+        /// Two objects touch: OnCollisionEnter reaches the scripts of each, with the other in Collision.gameObject.
+        /// </summary>
+        public static void Collide(GameObject body, GameObject other)
+        {
+            Enter(body, other);
+            Enter(other, body);
+        }
+
+        static void Enter(GameObject self, GameObject other)
+        {
+            if (self.activeInHierarchy)
+                foreach (MonoBehaviour script in self.GetComponents<MonoBehaviour>())
+                    Frames.Send(script, "OnCollisionEnter", new Collision { gameObject = other });
+        }
+    }
+
     public class Rigidbody : Component
     {
         [SerializeField]
