@@ -6,18 +6,13 @@ namespace UnityEngine
     public static class Physics
     {
         /// <summary>
-        /// Two objects touch: OnCollisionEnter reaches the scripts of each, with the other in Collision.gameObject.
+        /// A body touches another object: OnCollisionEnter reaches the body's scripts, with the other in
+        /// Collision.gameObject.
         /// </summary>
         public static void Collide(GameObject body, GameObject other)
         {
-            Enter(body, other);
-            Enter(other, body);
-        }
-
-        static void Enter(GameObject self, GameObject other)
-        {
-            if (self.activeInHierarchy)
-                foreach (MonoBehaviour script in self.GetComponents<MonoBehaviour>())
+            if (body.activeInHierarchy)
+                foreach (MonoBehaviour script in body.GetComponents<MonoBehaviour>())
                     Frames.Send(script, "OnCollisionEnter", new Collision { gameObject = other });
         }
     }
