@@ -134,7 +134,8 @@ public class PathOutliner {
 
 	/// <summary>
 	/// Links edges from vertex index 0 to length-1, or in reverse when step is negative. A closed
-	/// chain adds an edge back to the head and forms a ring.
+	/// chain adds an edge back to the head and forms a ring; an open one ends in an edge at the last
+	/// vertex, along the one before it, whose offset gives the outline's end point.
 	/// </summary>
 	private Edge CreateChain(int length, Pass pass, bool closed, int step) {
 		int from = step > 0 ? 0 : length - 1;
@@ -155,6 +156,8 @@ public class PathOutliner {
 			var edge = MakeEdge(last, head.origin, pass);
 			prev.next = edge;
 			edge.next = head;
+		} else {
+			prev.next = new Edge { origin = last, tangent = prev.tangent, pass = pass };
 		}
 
 		return head;
@@ -162,12 +165,12 @@ public class PathOutliner {
 
 	/// <summary>
 	/// Inserts an extra edge at every clockwise turn so the offset corner is cut instead of mitred.
-	/// This assumes a closed ring, because it walks next.next without null checks.
+	/// On an open chain the walk stops at its end edge.
 	/// </summary>
 	private void AddBevels(Edge start) {
 		var current = start;
 
-		while (true) {
+		while (current.next.next != null) {
 			var vpp = vertexBuffer[current.origin];
 			var vp = vertexBuffer[current.next.origin];
 			var v = vertexBuffer[current.next.next.origin];
@@ -271,14 +274,15 @@ public class PathOutliner {
 
 	/// <summary>
 	/// Emits a quad between each offset edge and its parent edge, using each edge's own pass
-	/// colour. The loop stops only on returning to start, so this expects a closed ring.
+	/// colour. The loop stops on returning to start, or at the end edge of an open chain, which
+	/// has no quad of its own.
 	/// </summary>
 	private void FlushCountour(RawVertexBuffer buffer, Edge start) {
 		var current = start;
 		var vertex = UIVertex.simpleVert;
 
 		while (true) {
-			if (current.parent != null) {
+			if (current.parent != null && current.next != null) {
 				buffer.Push(vertexBuffer[current.origin], current.pass.color);
 				buffer.Push(vertexBuffer[current.next.origin], current.pass.color);
 				buffer.Push(vertexBuffer[current.parent.next.origin], current.parent.pass.color);
@@ -286,15 +290,15 @@ public class PathOutliner {
 			}
 
 			current = current.next;
-			if (current == start) {
+			if ((current == start) || (current == null)) {
 				break;
 			}
 		}
 	}
 
 	/// <summary>
-	/// Solves two line equations with Cramer's rule and throws when the edges are parallel, for
-	/// example two collinear segments.
+	/// Solves two line equations with Cramer's rule. Parallel edges, for example two collinear
+	/// segments, have no single crossing, so the second edge keeps its own offset origin.
 	/// </summary>
 	private Vector2 Intersect(Edge e1, Edge e2) {
 		Vector2 e1p1 = vertexBuffer[e1.origin];
@@ -315,7 +319,7 @@ public class PathOutliner {
 
 		var d = a1 * b2 - a2 * b1;
 		if (Mathf.Abs(d) < Mathf.Epsilon) {
-			throw new System.Exception("Lines are parallel");
+			return e2p1;
 		}
 
 		return new Vector2((b2 * c1 - b1 * c2) / d, (a1 * c2 - a2 * c1) / d);

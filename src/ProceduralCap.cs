@@ -152,7 +152,7 @@ public class ProceduralCap : MonoBehaviour
         uvs[vert++] = new Vector2(0.5f, 0.5f);
         while (vert <= radialSegments * 2 + 1)
         {
-            float r = vert / (float)radialSegments * _2pi;
+            float r = (vert - radialSegments - 1) / (float)radialSegments * _2pi;
             uvs[vert] = new Vector2(Mathf.Cos(r) * .5f + .5f, Mathf.Sin(r) * .5f + .5f);
             vert++;
         }

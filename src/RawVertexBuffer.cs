@@ -50,18 +50,23 @@ public class RawVertexBuffer{
 		return list;
 	}
 
+	/// <summary>
+	/// Fills the used entries into arrays of its own, then gives them to the mesh: the mesh's
+	/// getters return copies.
+	/// </summary>
 	public Mesh ToMesh() {
-		var mesh = new Mesh {
-			vertices = new Vector3[vertices.Length],
-			uv = new Vector2[vertices.Length]
-		};
+		var mesh = new Mesh();
+		var positions = new Vector3[size];
+		var uv = new Vector2[size];
 
-		for (int i = 0; i < vertices.Length; i++) {
+		for (int i = 0; i < size; i++) {
 			var vertex = vertices[i];
-			mesh.vertices[i] = vertex.position;
-			mesh.uv[i] = vertex.uv0;
+			positions[i] = vertex.position;
+			uv[i] = vertex.uv0;
 		}
 
+		mesh.vertices = positions;
+		mesh.uv = uv;
 		return mesh;
 	}
 

@@ -43,8 +43,9 @@ public class Sector : MaskableGraphic {
 			return false;
 		}
 
-		// Angle check.
-		var pointerAngle = (360f + Mathf.Sign(local.y) * Vector2.Angle(Vector2.right, local) - startAngle) % 360f;
+		// Angle check: the signed angle less startAngle may fall to -540, so 720 keeps the remainder
+		// positive.
+		var pointerAngle = (720f + Mathf.Sign(local.y) * Vector2.Angle(Vector2.right, local) - startAngle) % 360f;
 		if ((pointerAngle < 0f) || (pointerAngle > angle)) {
 			return false;
 		}

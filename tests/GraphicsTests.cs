@@ -67,11 +67,16 @@ public class GraphicsTests
 
     static RawVertexBuffer Outline(Vector2[] path, PathOutliner.Direction direction, params PathOutliner.Join[] passes)
     {
+        return Outline(path, true, direction, passes);
+    }
+
+    static RawVertexBuffer Outline(Vector2[] path, bool closed, PathOutliner.Direction direction, params PathOutliner.Join[] passes)
+    {
         var outliner = new PathOutliner();
         foreach (PathOutliner.Join join in passes)
             outliner.AddPass(2, new Color32(255, 0, 0, 255), join);
         var buffer = new RawVertexBuffer();
-        outliner.Outline(buffer, path, true, direction);
+        outliner.Outline(buffer, path, closed, direction);
         return buffer;
     }
 
@@ -95,7 +100,7 @@ public class GraphicsTests
     }
 
     [Fact]
-    public void BevelsCutTheClockwiseTurnsAndParallelEdgesThrow()
+    public void BevelsCutTheClockwiseTurnsAndCollinearPointsStayOnTheOffsetLine()
     {
         Vector2[] clockwise = { new Vector2(0, 0), new Vector2(0, 10), new Vector2(10, 10), new Vector2(10, 0) };
         RawVertexBuffer bevelled = Outline(clockwise, PathOutliner.Direction.Forward, PathOutliner.Join.Bevel);
@@ -107,7 +112,24 @@ public class GraphicsTests
         Assert.True(Has(Outline(clockwise, PathOutliner.Direction.Forward, PathOutliner.Join.Miter), -2, 12));
 
         Vector2[] straight = { new Vector2(0, 0), new Vector2(5, 0), new Vector2(10, 0), new Vector2(10, 10) };
-        Assert.Equal("Lines are parallel", Assert.Throws<Exception>(() => Outline(straight, PathOutliner.Direction.Forward, PathOutliner.Join.Miter)).Message);
+        RawVertexBuffer split = Outline(straight, PathOutliner.Direction.Forward, PathOutliner.Join.Miter);
+        Assert.Equal(4 * 4, split.size);
+        Assert.True(Has(split, 5, 2) && Has(split, 8, 2));
+    }
+
+    [Fact]
+    public void OpenPathIsOutlinedToItsEndWithMitresAndBevels()
+    {
+        Vector2[] corner = { new Vector2(0, 0), new Vector2(10, 0), new Vector2(10, 10) };
+        RawVertexBuffer mitred = Outline(corner, false, PathOutliner.Direction.Forward, PathOutliner.Join.Miter);
+        Assert.Equal(2 * 4, mitred.size);
+        Assert.True(Has(mitred, 0, 2) && Has(mitred, 8, 2) && Has(mitred, 8, 10));
+
+        Vector2[] clockwise = { new Vector2(0, 0), new Vector2(0, 10), new Vector2(10, 10) };
+        RawVertexBuffer bevelled = Outline(clockwise, false, PathOutliner.Direction.Forward, PathOutliner.Join.Bevel);
+        float cut = 2 * ((float)Math.Sqrt(2) - 1);
+        Assert.Equal(3 * 4, bevelled.size);
+        Assert.True(Has(bevelled, -2, 0) && Has(bevelled, -2, 10 + cut) && Has(bevelled, -cut, 12) && Has(bevelled, 10, 12));
     }
 
     [Fact]
@@ -134,7 +156,13 @@ public class GraphicsTests
         MeshRecorder recorder = ring.gameObject.AddComponent<MeshRecorder>();
         ring.color = Color.red;
         Assert.Same(recorder.mesh, ring.canvasRenderer.GetMesh());
-        Assert.Equal(drawn.vertices, recorder.mesh.vertices.Take(drawn.vertices.Length));
+        Assert.Equal(drawn.vertices, recorder.mesh.vertices);
+
+        // A whole ring from 300 degrees is hit below its centre, at 270.
+        ring.interactble = true;
+        ring.startAngle = 300;
+        ring.angle = 360;
+        Assert.True(ring.Raycast(new Vector2(centre.x, centre.y - 40), null));
     }
 
     [Fact]

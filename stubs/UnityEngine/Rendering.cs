@@ -39,15 +39,18 @@ namespace UnityEngine
     }
 
     /// <summary>
-    /// The getters hand out the arrays the mesh holds, not copies.
+    /// As in the engine, vertices and uv hand out copies, so writing into what they return leaves the mesh as it was;
+    /// the other getters hand out the arrays the mesh holds.
     /// </summary>
     public sealed class Mesh : Object
     {
         List<int[]> subMeshes = new List<int[]> { new int[0] };
+        Vector3[] m_Vertices = new Vector3[0];
+        Vector2[] m_Uv = new Vector2[0];
 
-        public Vector3[] vertices { get; set; } = new Vector3[0];
+        public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value; } }
         public Vector3[] normals { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector2[] uv { get { return (Vector2[])m_Uv.Clone(); } set { m_Uv = value; } }
         public Vector4[] tangents { get; set; } = new Vector4[0];
         public Color32[] colors32 { get; set; } = new Color32[0];
         public Bounds bounds { get; private set; }
@@ -102,11 +105,11 @@ namespace UnityEngine
         /// </summary>
         public void RecalculateNormals()
         {
-            var result = new Vector3[vertices.Length];
+            var result = new Vector3[m_Vertices.Length];
             int[] all = triangles;
             for (int i = 0; i + 2 < all.Length; i += 3)
             {
-                Vector3 face = Vector3.Cross(vertices[all[i + 1]] - vertices[all[i]], vertices[all[i + 2]] - vertices[all[i]]);
+                Vector3 face = Vector3.Cross(m_Vertices[all[i + 1]] - m_Vertices[all[i]], m_Vertices[all[i + 2]] - m_Vertices[all[i]]);
                 for (int j = 0; j < 3; j++)
                     result[all[i + j]] += face;
             }
@@ -238,13 +241,17 @@ namespace UnityEngine
 
         public void SetVertices(UIVertex[] vertices, int size)
         {
-            var result = new Mesh { vertices = new Vector3[size], uv = new Vector2[size], colors32 = new Color32[size] };
+            var positions = new Vector3[size];
+            var uv = new Vector2[size];
+            var result = new Mesh { colors32 = new Color32[size] };
             for (int i = 0; i < size; i++)
             {
-                result.vertices[i] = vertices[i].position;
-                result.uv[i] = vertices[i].uv0;
+                positions[i] = vertices[i].position;
+                uv[i] = vertices[i].uv0;
                 result.colors32[i] = vertices[i].color;
             }
+            result.vertices = positions;
+            result.uv = uv;
             mesh = result;
         }
 
