@@ -225,7 +225,7 @@ public class AirManager : MonoBehaviour{
     private void AddRandomAirs(List<AirModel> target, int amount, int power) {
         List<int> value;
         powerMap.TryGetValue(power, out value);
-        int index = UnityEngine.Random.Range(0, value.Count - 1);
+        int index = UnityEngine.Random.Range(0, value.Count);
         while (amount > 0) {
             if (index >= value.Count) {
                 index = 0;

@@ -63,6 +63,9 @@ public class General{
         if (Im.expendables == null) {
             Im.expendables = new ExpendableModel[0];
         }
+        if (Im.pack == null) {
+            Im.pack = new AirModel[0];
+        }
     }
     /// <summary>
     /// Needs AirManager.Inst to exist with its table parsed, because the starting pack is drawn

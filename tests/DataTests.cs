@@ -22,10 +22,14 @@ public class DataTests
     [Fact]
     public void StartingPackComesFromTheTable()
     {
-        AirModel[] pack = TableManager().GetStartPack();
+        AirManager manager = TableManager();
+        AirModel[] pack = manager.GetStartPack();
         Assert.Equal(new[] { 1, 2, 2, 5, 5, 10, 10, 15 }, pack.Select(a => a.power));
         Assert.All(pack, a => Assert.Equal((a.id - 1) * 20 + 10, a.cost));
         Assert.All(pack, a => Assert.Equal((a.id - 1) / 20 + 1, a.group));
+
+        // Each of the ten cars of power 15 (ids 41 to 50) may be the one drawn.
+        Assert.Equal(Enumerable.Range(41, 10), Enumerable.Range(0, 300).Select(i => manager.GetStartPack()[7].id).Distinct().OrderBy(id => id));
     }
 
     [Fact]

@@ -66,7 +66,7 @@ public class ProfileRulesTests
     }
 
     [Fact]
-    public void SavedProfileWithAForeignTypeLoadsAsNoProfile()
+    public void SavedProfileWithAForeignTypeLoadsAsNoProfileAndOneWithoutAPackGetsAnEmptyPack()
     {
         LoadProfile(100, 1);
         Assert.Equal(100, LocalStorage.GetMyInfoUser().coins);
@@ -75,5 +75,10 @@ public class ProfileRulesTests
         using (FileStream file = File.Create(UnityEngine.Application.persistentDataPath + "/my_info_user.dat"))
             new BinaryFormatter().Serialize(file, user);
         Assert.Null(LocalStorage.GetMyInfoUser());
+
+        LocalStorage.SetMyInfoUser(new UserModel { coins = 5 });
+        General.Init();
+        Assert.False(General.Has(new AirModel { id = 5 }));
+        Assert.Empty(General.GetPack(true));
     }
 }
