@@ -207,10 +207,8 @@ static partial class Scenes
         Ui.Set(energy, "energyButtonPrefab", EnergyOfferPrefab(prefabs));
         Ui.Button(energy.transform, "Cancel", energy.OnCancel, "@BACK@");
 
-        // Intro cartoon: six pages.
-        cartoon.sprites = new Sprite[6];
-        for (int i = 0; i < 6; i++)
-            cartoon.sprites[i] = AssetBundleUnload.Instance.GetCartoonsById(i + 1);
+        // Intro cartoon: its six pages come from the bundles, so the scene holds none.
+        cartoon.sprites = new Sprite[0];
         cartoon.titleText = Ui.Text(cartoon.transform, "Caption");
         cartoon.nextText = Ui.Text(Ui.Button(cartoon.transform, "Next", cartoon.OnClick).transform, "Label");
         cartoon.skipText = Ui.Text(Ui.Button(cartoon.transform, "Skip", cartoon.Hide).transform, "Label");

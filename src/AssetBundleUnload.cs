@@ -90,10 +90,10 @@ public class AssetBundleUnload : MonoBehaviour {
 		// lookup order.
 		for (int i = 1; i <= 100; i++) {
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/airs/" + i, i.ToString(), typeof(Sprite));
-			// A null operation stops the whole load: load stays true and the next scene is never
-			// opened.
+			// A null operation (no connection) is asked for again a second later, so the load goes on
+			// where it stopped.
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			// 143 loads in total (100+7+5+9+6+4+3+4+4, background last) each add 0.6993007,
 			// about 100/143, so the bar reaches 100 at the end.
@@ -113,7 +113,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			// SoundNames needs at least 7 entries; sounds take SoundList indices 0 to 6.
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/sounds/" + i, SoundNames[i-1], typeof(AudioClip));
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			progress += 0.6993007f;
             GameObject go = Instantiate(new GameObject());
@@ -131,7 +131,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			// GetSoundById start at 8. MusicNames needs at least 5 entries.
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/sounds/music/" + i, MusicNames[i-1], typeof(AudioClip));
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			progress += 0.6993007f;
             GameObject go = Instantiate(new GameObject());
@@ -147,7 +147,7 @@ public class AssetBundleUnload : MonoBehaviour {
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/comics/" + i, i.ToString(), typeof(Sprite));
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			progress += 0.6993007f;
 
@@ -164,7 +164,7 @@ public class AssetBundleUnload : MonoBehaviour {
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/cartoons/" + i, i.ToString(), typeof(Sprite));
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			progress += 0.6993007f;
 
@@ -181,7 +181,7 @@ public class AssetBundleUnload : MonoBehaviour {
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/shirts/" + i, "shirt_" + i.ToString(), typeof(Sprite));
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			progress += 0.6993007f;
 
@@ -198,7 +198,7 @@ public class AssetBundleUnload : MonoBehaviour {
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/boosts/" + i, i.ToString(), typeof(Sprite));
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			progress += 0.6993007f;
 
@@ -215,7 +215,7 @@ public class AssetBundleUnload : MonoBehaviour {
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/expendables/" + i, i.ToString(), typeof(Sprite));
 			if (request1 == null)
-				yield break;
+				{ yield return new WaitForSeconds(1); i--; continue; }
 			yield return StartCoroutine(request1);
 			progress += 0.6993007f;
 
@@ -233,7 +233,7 @@ public class AssetBundleUnload : MonoBehaviour {
             // WindowsNames needs at least 4 entries.
             AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/ui/windows/" + i, WindowsNames[i - 1], typeof(Sprite));
             if (request1 == null)
-                yield break;
+                { yield return new WaitForSeconds(1); i--; continue; }
             yield return StartCoroutine(request1);
             progress += 0.6993007f;
 
@@ -249,8 +249,10 @@ public class AssetBundleUnload : MonoBehaviour {
 
 
         AssetBundleLoadAssetOperation requestBG = AssetBundleManager.LoadAssetAsync("resources/images/gamebackground", "game_background", typeof(Sprite));
-		if (requestBG == null)
-			yield break;
+		while (requestBG == null) {
+			yield return new WaitForSeconds(1);
+			requestBG = AssetBundleManager.LoadAssetAsync("resources/images/gamebackground", "game_background", typeof(Sprite));
+		}
 		yield return StartCoroutine(requestBG);
 		progress += 0.6993007f;
 

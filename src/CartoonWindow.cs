@@ -45,10 +45,13 @@ public class CartoonWindow : BaseWindow {
 	}
 
 	/// <summary>
-	/// Shows page 0 and advances the index, so the next click shows page 1.
+	/// Shows page 0 and advances the index, so the next click shows page 1. The first enable comes
+	/// before Start, so the pages are loaded here when none are yet.
 	/// </summary>
 	protected void OnEnable()
 	{
+		if (sprites == null || sprites.Length == 0)
+			Start();
 		OnClick();
 	}
 

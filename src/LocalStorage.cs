@@ -57,13 +57,26 @@ public static class LocalStorage
         Save(userInfo, MY_INFO_USER);
     }
 
+    /// <summary>
+    /// A missing or unreadable file gives a new model, as a missing profile does.
+    /// </summary>
     public static TutorialModel GetTutorial()
     {
-        return new TutorialModel();
+        TutorialModel result;
+        try
+        {
+            result = (TutorialModel)Load(TUTORIAL);
+        }
+        catch (Exception)
+        {
+            result = null;
+        }
+        return result ?? new TutorialModel();
     }
 
     public static void SetTutorial(TutorialModel tutorialModel)
     {
+        Save(tutorialModel, TUTORIAL);
     }
 
     sealed class LocalTypesBinder : SerializationBinder

@@ -78,8 +78,8 @@ public class SettingsController : MonoBehaviour
     public void OnTutorial()
     {
         TutorialManager.Enable = !TutorialManager.Enable;
-        // Turning the tutorial on clears the "shown" flags and resets firstStart so the tutorial
-        // runs from the beginning; turning it off sets the reverse.
+        // Turning the tutorial on clears the "shown" flags and the finished windows and resets
+        // firstStart so the tutorial runs from the beginning; turning it off sets the reverse.
         if (TutorialManager.Enable)
         {
             PlayerPrefs.SetInt("Enable", 1);
@@ -87,6 +87,7 @@ public class SettingsController : MonoBehaviour
             Settings.isShowTutorialLevel = false;
             Settings.isShowTutorialMain = false;
             TutorialManager.Inst.AllShow(true);
+            TutorialManager.Inst.Reset();
             TutorialManager.Inst.StartWinwow();
         }
         else

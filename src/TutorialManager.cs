@@ -152,9 +152,9 @@ public class TutorialManager : MonoBehaviour
 
     public TutorialModel GetModel()
     {
-        // A new model is made on every call, so compliteList always starts empty and GetComplite
-        // always returns false.
-        model = new TutorialModel();
+        // The stored model is loaded once, so windows finished earlier keep their tutorial done.
+        if (model == null)
+            model = LocalStorage.GetTutorial();
         if (model.compliteList == null)
         {
             model.compliteList = new int[0];

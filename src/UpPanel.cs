@@ -18,10 +18,9 @@ public class UpPanel : BasePanel
 		return 4;
 	}
 
-	private void Start()
+	private void OnEnable()
 	{
-		// Subscribing in Start but unsubscribing in OnDisable means events stop after the object
-		// is re-enabled.
+		// Subscribed while enabled, as OnDisable unsubscribes.
 		General.ChangeActionEvent += OnChangeData;
 		Trade.EndedEnergyActionEvent += OnEndedEnergy;
 	}

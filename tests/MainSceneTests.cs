@@ -52,6 +52,12 @@ public class MainSceneTests
         Assert.Contains("Stars: 2", screen);
         Assert.Equal(100, ((RectTransform)Game.Find<UpPanel>().energyProgress.transform).sizeDelta.x);
         Assert.Equal(2, (int)Game.Ask("rating", "info", new { user_id = General.GetId() })["pve_value"]);
+
+        UpPanel panel = Game.Find<UpPanel>();
+        panel.Hide();
+        panel.Show(null);
+        General.SetCoins(99);
+        Assert.Contains("Coins: 99", Game.Do("wait 0"));
     }
 
     [Fact]
@@ -301,6 +307,7 @@ public class MainSceneTests
         ScenesManager.LoadScene(ScenesManager.MAIN_SCENE);
         Frames.Settle();
         Assert.DoesNotContain("MainTip", GameConsole.Screen());
+        Assert.DoesNotContain("MainTip", Game.Start(Game.Save));
     }
 
     [Fact]
