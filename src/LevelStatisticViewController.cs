@@ -30,10 +30,9 @@ public class LevelStatisticViewController : MonoBehaviour{
 	[SerializeField]private Text[] cardText;
 
 	/// <summary>
-	/// The subscription is made in Awake but removed in OnDisable, so an object that is disabled
-	/// and enabled again stops receiving progress updates.
+	/// Subscribed while enabled, as OnDisable unsubscribes.
 	/// </summary>
-	private void Awake(){
+	private void OnEnable(){
 		ProgressController.UpdateProgressActionEvent += OnUpdateProgress;
 	}
 

@@ -17,17 +17,18 @@ public class MicrophoneController : MonoBehaviour
 		audio.volume = 0.01f;
 		Power = 0;
 		IsRecord = true;
-		// Records once, without looping, for recordTime seconds at 44.1 kHz.
-		audio.clip = Microphone.Start("Built-in Microphone", false, recordTime, 44100); 
+		// Records once, without looping, for recordTime seconds at 44.1 kHz, on the default
+		// microphone (a null device name), whatever its name.
+		audio.clip = Microphone.Start(null, false, recordTime, 44100); 
 		// Blocks the main thread until the microphone delivers its first sample.
-		while(!(Microphone.GetPosition("Built-in Microphone") > 0)){
+		while(!(Microphone.GetPosition(null) > 0)){
 		}
 		audio.Play(); 
 	}
 	
 	void Update()
 	{
-		if (!Microphone.IsRecording("Built-in Microphone"))
+		if (!Microphone.IsRecording(null))
 		{
 			if (IsRecord)
 				IsRecord = false;

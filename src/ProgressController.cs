@@ -231,13 +231,14 @@ public class ProgressController : MonoBehaviour {
 			}
 		} else {
 			RefreshLevelAndCurrentStep();		
-			// Permission is granted here only to the AI; the player gets it later from the
-			// start-step dialog.
-			PermissionStep = CurrentEnemyStep;
 
 			if(ScenesManager.CurScene == "Level_2_0") {
 				CurrentEnemyStep = false;
 			}
+
+			// Permission is granted here only to the AI; the player gets it later from the
+			// start-step dialog.
+			PermissionStep = CurrentEnemyStep;
 
 			if (CurrentEnemyStep) {
 				aiController.OnMakeStep (levelController.GetAirs ());

@@ -74,6 +74,9 @@ public class RequestServer
             }
             if (request.error != null)
                 this.error = request.error;
+            // An empty body carries no result, so it fails the request.
+            if (error == null && null == response)
+                this.error = "Empty response";
             if (error == null)
                 result = response["result"];
         }

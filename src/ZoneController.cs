@@ -21,10 +21,9 @@ public class ZoneController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// The instance is set in the constructor rather than in Awake, so the last object Unity
-	/// constructs becomes Inst.
+	/// The instance is the scene's live object, set when it wakes.
 	/// </summary>
-	public ZoneController(){
+	void Awake(){
 		ZoneController.Inst = this;
 	}
 	

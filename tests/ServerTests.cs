@@ -1,4 +1,7 @@
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using SmartLocalization;
 using UnityEngine;
 using UnityEngine.UI;
@@ -74,6 +77,24 @@ public class ServerTests
         Game.Do("click Car#8", "click Car#6", "click Car#4", "click Start", "wait 3");
         Assert.True(Battle.levelCfg.isPvp);
         Assert.Equal(new[] { 31, 32, 33 }, Battle.levelCfg.enemyPack.Select(a => a.id).OrderBy(id => id));
+    }
+
+    [Fact]
+    public void PvpSearchAnsweredWithAnEmptyBodySaysItFoundNone()
+    {
+        // A server on loopback that answers every request with an empty body and no error.
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        string url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
+        probe.Stop();
+        var empty = new HttpListener();
+        empty.Prefixes.Add(url);
+        empty.Start();
+        Task.Run(() => { while (true) empty.GetContext().Response.Close(); });
+
+        Game.Start(null, url);
+        string screen = Game.Do("click MainWindow/PvP", "slide Power 20", "click PvPWindow/Start");
+        Assert.Contains("Error: " + T("PVP_NOT_FOUND"), screen);
     }
 
     [Fact]

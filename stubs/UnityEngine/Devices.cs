@@ -69,15 +69,25 @@ namespace UnityEngine
 
     /// <summary>
     /// A recording is a silent clip that fills in simulated time; the device hands over its first sample at once.
+    /// The machine has one microphone, the default (a null or empty name), named as below: any other name finds no
+    /// device, so nothing records.
     /// </summary>
     public static class Microphone
     {
+        const string device = "Stand-in Microphone";
         static AudioClip clip;
         static float startTime;
         static bool loop;
 
+        static bool Known(string deviceName)
+        {
+            return string.IsNullOrEmpty(deviceName) || deviceName == device;
+        }
+
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
         {
+            if (!Known(deviceName))
+                return null;
             clip = AudioClip.Create(deviceName, lengthSec * frequency, 1, frequency, false);
             startTime = Time.time;
             Microphone.loop = loop;
@@ -86,12 +96,12 @@ namespace UnityEngine
 
         public static bool IsRecording(string deviceName)
         {
-            return clip != null && (loop || Time.time - startTime < clip.length);
+            return Known(deviceName) && clip != null && (loop || Time.time - startTime < clip.length);
         }
 
         public static int GetPosition(string deviceName)
         {
-            if (clip == null)
+            if (clip == null || !Known(deviceName))
                 return 0;
             int recorded = 1 + (int)((Time.time - startTime) * clip.frequency);
             return loop ? recorded % clip.samples : Math.Min(recorded, clip.samples);
