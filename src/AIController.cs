@@ -15,7 +15,7 @@ public class AIController : MonoBehaviour
 
 	private IEnumerator WaitStep()
 	{
-		yield return new WaitForSeconds(Settings.ENEMY_STEMP_TIME);
+		yield return new WaitForSeconds(Settings.ENEMY_STEP_TIME);
 		MakeStep();
 	}
 

@@ -31,7 +31,7 @@ public class AirController : MonoBehaviour
 	/// <summary>
 	/// Unlike Reset, this clears the score and owner flags but leaves the heart save as it was.
 	/// </summary>
-	public void Reset2()
+	public void ResetScore()
 	{
 		hitBlackZone = false;
 		InGame = true;
@@ -73,8 +73,8 @@ public class AirController : MonoBehaviour
 	void ValidWin()
 	{
 		var trans = GetComponent<Transform>();
-		var minAngle = Settings.WIN_ANGLE - Settings.DESPERSION_WIN_ANGLE;
-		var maxAngle = Settings.WIN_ANGLE + Settings.DESPERSION_WIN_ANGLE;
+		var minAngle = Settings.WIN_ANGLE - Settings.DISPERSION_WIN_ANGLE;
+		var maxAngle = Settings.WIN_ANGLE + Settings.DISPERSION_WIN_ANGLE;
 		// The card scores if it rests within the win angle band or touched the white zone during
 		// its flight.
 		IsWin = (minAngle <= trans.eulerAngles.x && trans.eulerAngles.x <= maxAngle) || hitWhiteZone;

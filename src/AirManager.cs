@@ -102,12 +102,12 @@ public class AirManager : MonoBehaviour{
         var model = new AirModel();
         model.id = id;
         model.amount = 1;
-        JSONNode jSONNode;
-        idsMap.TryGetValue(id, out jSONNode);
-        model.group = jSONNode["group"].AsInt;
-        model.power = jSONNode["power"].AsInt;
-        model.cost = jSONNode["cost"].AsInt;
-        model.skill = jSONNode["skill"].AsInt;
+        JSONNode node;
+        idsMap.TryGetValue(id, out node);
+        model.group = node["group"].AsInt;
+        model.power = node["power"].AsInt;
+        model.cost = node["cost"].AsInt;
+        model.skill = node["skill"].AsInt;
         return model;
     }
 

@@ -66,7 +66,7 @@ public class AlbumWindow : BaseWindow {
 			inst.OwnerWindow = this;
 			
 			inst.Model = models[i];
-			inst.IsExist = IsExitIn(models[i], pack);
+			inst.IsExist = IsExistIn(models[i], pack);
 		}
 		
 		AirAlbumUIPrefab emptyItem;
@@ -101,7 +101,7 @@ public class AlbumWindow : BaseWindow {
 		infoWindow.Show(cfg);
 	}
 
-	bool IsExitIn(AirModel model, AirModel[] pack)
+	bool IsExistIn(AirModel model, AirModel[] pack)
 	{
 		for (int i = 0; i < pack.Length; i++) {
 			if (pack[i].id == model.id){

@@ -31,12 +31,12 @@ public class BuyManager : MonoBehaviour{
         List<BuyModel> result = new List<BuyModel>();
         for (int i = Settings.BUY_REAL_COUNT - 1; i > -1; i--)
         {
-            result.Add(CrateExpendableModel(i+1));
+            result.Add(CreateBuyModel(i+1));
         }
         return result.ToArray();
     }
 
-    public BuyModel CrateExpendableModel(int id)
+    public BuyModel CreateBuyModel(int id)
     {
         // Ids are 1-based: id 2 costs 2 and gives 1000 coins.
         return new BuyModel() { id = id, name = "coin_package_" + id, costReal = costsReal[id - 1], coins = coins[id - 1] };

@@ -21,12 +21,12 @@ public class CartoonContentBlock : BaseContentBlock {
 		for(int i=0; i<9; i++){
 			if(Settings.CartoonsOpen[i] == 1){
 				// Only cartoons whose flag is exactly 1 get a row.
-				CreateShirt(i+1, my);
+				CreateCartoon(i+1, my);
 			}
 		}
 	}
 	
-	private void CreateShirt(int id, bool my){
+	private void CreateCartoon(int id, bool my){
 		CartoonModel model = new CartoonModel();
 		model.id = id;
 		// Every cartoon is shown with the same cost.

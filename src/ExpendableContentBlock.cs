@@ -9,11 +9,11 @@ public class ExpendableContentBlock : BaseContentBlock {
 		// The shop lists the manager's catalogue; the owned view lists the player's items.
 		ExpendableModel[] models = (!my)? ExpendableManager.Inst.GetList() : General.GetExpendables();
 		for (int i = 0; i < models.Length; i++){
-			CreateBoost(models[i], my);
+			CreateExpendable(models[i], my);
 		}
 	}
 
-	private void CreateBoost(ExpendableModel model, bool my){
+	private void CreateExpendable(ExpendableModel model, bool my){
 		GameObject obj = GameObject.Instantiate(expendableUIPrefab) as GameObject;
 		obj.transform.SetParent(transform, false);
 		ExpendableUIPrefab prefab = obj.GetComponent<ExpendableUIPrefab>();

@@ -30,13 +30,13 @@ public class ExpendableManager : MonoBehaviour{
     public ExpendableModel[] GetList() {
         List<ExpendableModel> result = new List<ExpendableModel>();
         for (int i = 0; i < Settings.EXPENDABLE_COUNT;i++) {
-            result.Add(CrateExpendableModel(i + 1));
+            result.Add(CreateExpendableModel(i + 1));
         }
         result.Sort(delegate(ExpendableModel a, ExpendableModel b) { return a.cost.CompareTo(b.cost); });
         return result.ToArray();
     }
 
-    public ExpendableModel CrateExpendableModel(int id)
+    public ExpendableModel CreateExpendableModel(int id)
     {
         return new ExpendableModel() { id = id, cost = costs[id - 1], amount = 1 };
     }

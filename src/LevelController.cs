@@ -10,7 +10,7 @@ public class LevelController : MonoBehaviour {
 	public GameObject column;
 	
 	private AirController[] airs;
-	private List<AirController> liderPack = new List<AirController>();
+	private List<AirController> leaderPack = new List<AirController>();
 	private List<AirController> jokerPack = new List<AirController>();
 	private List<AirController> doublePack = new List<AirController>();
 	private List<AirController> gambitPack = new List<AirController>();
@@ -43,16 +43,16 @@ public class LevelController : MonoBehaviour {
 		}
 	}
 
-	public void SaveWeight(AirModel[] airss){	
+	public void SaveWeight(AirModel[] pack){	
 		// The dictionary is keyed by model id, so on a duplicate id only the first power is kept,
 		// while TotalPower still adds every entry.
 		Settings.weightStart = new Dictionary<int, int>();
 		Settings.TotalPower = 0;
-		for (int i = 0; i < airss.Length; i++) {
-			if(!Settings.weightStart.ContainsKey(airss[i].id)){
-				Settings.weightStart.Add(airss[i].id, airss[i].power);
+		for (int i = 0; i < pack.Length; i++) {
+			if(!Settings.weightStart.ContainsKey(pack[i].id)){
+				Settings.weightStart.Add(pack[i].id, pack[i].power);
 			}
-			Settings.TotalPower += airss[i].power;
+			Settings.TotalPower += pack[i].power;
 		}
 	}
 	
@@ -102,7 +102,7 @@ public class LevelController : MonoBehaviour {
 	}
 
 	private void RemoveAirs(){
-		liderPack.Clear ();
+		leaderPack.Clear ();
 		jokerPack.Clear ();
 		doublePack.Clear ();
 		gambitPack.Clear ();
@@ -127,7 +127,7 @@ public class LevelController : MonoBehaviour {
 			airs [i] = InitAir(airModels[i], i);
 			
 			if(airs[i].Model.skill == 4) {
-				liderPack.Add(airs[i]);
+				leaderPack.Add(airs[i]);
 			}
 			
 			if(airs[i].Model.skill == 5) {
@@ -174,7 +174,7 @@ public class LevelController : MonoBehaviour {
 	}
 	
 	public AirController[] GetLeaderAirs(){
-		return liderPack.ToArray ();
+		return leaderPack.ToArray ();
 	}
 	
 	public AirController[] GetJokerAirs(){

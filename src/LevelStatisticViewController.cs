@@ -78,12 +78,12 @@ public class LevelStatisticViewController : MonoBehaviour{
 			// In PvP the player's name comes from the server; it is set only if the request has no
 			// error.
 			RequestServer request = ApiServer.InfoUser(string.Empty);
-			request.Completed += OnRegistrationUser;
+			request.Completed += OnInfoUser;
 			StartCoroutine(request.Execute());
 		}
 	}
 
-	private void OnRegistrationUser(RequestServer request){
+	private void OnInfoUser(RequestServer request){
 		if(request.error == null){
 			InfoUserResponse response = new InfoUserResponse(request.result);
 			imNameText.text = response.name;

@@ -18,12 +18,12 @@ public class LevelUIPrefab : MonoBehaviour
     public Button WeightRemoveEButton;
     public Button BrakeEButton;
     public Button ReplayEButton;
-    bool gabit;
+    bool gambit;
 
     void Start()
     {
         Settings.isExit = false;
-        gabit = Battle.Gambit;
+        gambit = Battle.Gambit;
         UpdateStates();
         progressController.CountingConstWeight();
         UpdateStates();
@@ -50,7 +50,7 @@ public class LevelUIPrefab : MonoBehaviour
     {        
         // The item is spent before its effect applies. Weight add and weight remove both consume
         // expendable 1, brake consumes 2 and replay consumes 4.
-        General.Remove(ExpendableManager.Inst.CrateExpendableModel(1));
+        General.Remove(ExpendableManager.Inst.CreateExpendableModel(1));
         StartCoroutine(MiniPause());
         UpdateStates();
         levelController.ChangeWeight(Settings.EXPENDABLE_WEIGHT_ADD);
@@ -58,7 +58,7 @@ public class LevelUIPrefab : MonoBehaviour
 
     public void OnWeightRemoveExpend()
     {        
-        General.Remove(ExpendableManager.Inst.CrateExpendableModel(1));
+        General.Remove(ExpendableManager.Inst.CreateExpendableModel(1));
         StartCoroutine(MiniPause());
         UpdateStates();
         levelController.ChangeWeight(Settings.EXPENDABLE_WEIGHT_REMOVE);
@@ -66,7 +66,7 @@ public class LevelUIPrefab : MonoBehaviour
 
     public void OnBrakeExpend()
     {        
-        General.Remove(ExpendableManager.Inst.CrateExpendableModel(2));
+        General.Remove(ExpendableManager.Inst.CreateExpendableModel(2));
         StartCoroutine(MiniPause());
         UpdateStates();
         levelController.ChangeColumnSpeed(Settings.EXPENDABLE_BRAKE);
@@ -75,10 +75,10 @@ public class LevelUIPrefab : MonoBehaviour
     public void OnReplay()
     {        
         // A pending gambit gives the first replay for free, and only later replays spend item 4.
-        if (gabit)
-            gabit = false;
+        if (gambit)
+            gambit = false;
         else
-            General.Remove(ExpendableManager.Inst.CrateExpendableModel(4));
+            General.Remove(ExpendableManager.Inst.CreateExpendableModel(4));
         StartCoroutine(MiniPause());
         UpdateStates();
         progressController.useReplay = true;
@@ -86,17 +86,17 @@ public class LevelUIPrefab : MonoBehaviour
 
     void UpdateStates()
     {        
-        WeightAddEButton.gameObject.SetActive(General.Has(ExpendableManager.Inst.CrateExpendableModel(1)));
+        WeightAddEButton.gameObject.SetActive(General.Has(ExpendableManager.Inst.CreateExpendableModel(1)));
         
         // Follows the add button because both buttons spend the same item.
         WeightRemoveEButton.gameObject.SetActive(WeightAddEButton.gameObject.activeSelf);
 
-        BrakeEButton.gameObject.SetActive(General.Has(ExpendableManager.Inst.CrateExpendableModel(2)));
+        BrakeEButton.gameObject.SetActive(General.Has(ExpendableManager.Inst.CreateExpendableModel(2)));
 
         // && binds tighter than ||. The button shows when item 4 is owned, or when the free gambit
         // is still unused and neither DetectedStep nor CurrentEnemyStep is set.
-        ReplayEButton.gameObject.SetActive(General.Has(ExpendableManager.Inst.CrateExpendableModel(4)) 
-            || gabit && !progressController.DetectedStep && !progressController.CurrentEnemyStep); 
+        ReplayEButton.gameObject.SetActive(General.Has(ExpendableManager.Inst.CreateExpendableModel(4)) 
+            || gambit && !progressController.DetectedStep && !progressController.CurrentEnemyStep); 
     }
 
     /// <summary>

@@ -77,7 +77,7 @@ public class PathOutliner {
 
 			foreach (var pass in passes) {
 				current = MakePass(current, pass);
-				capacityNeeded += GetCountourLength(current);
+				capacityNeeded += GetContourLength(current);
 				paths.Add(current);
 			}
 		}
@@ -88,7 +88,7 @@ public class PathOutliner {
 
 			foreach (var pass in passes) {
 				current = MakePass(current, pass);
-				capacityNeeded += GetCountourLength(current);
+				capacityNeeded += GetContourLength(current);
 				paths.Add(current);
 			}
 		}
@@ -97,7 +97,7 @@ public class PathOutliner {
 		buffer.ReserveMore(capacityNeeded * 4);
 
 		foreach (Edge path_ in paths) {
-			FlushCountour(buffer, path_);
+			FlushContour(buffer, path_);
 		}
 
 		// Unlinks the chains so no cyclic references remain after a closed path.
@@ -256,7 +256,7 @@ public class PathOutliner {
 	/// <summary>
 	/// Returns one more than the number of edges, which leaves spare room in the reservation.
 	/// </summary>
-	private int GetCountourLength(Edge start) {
+	private int GetContourLength(Edge start) {
 		int count = 1;
 
 		var current = start;
@@ -277,7 +277,7 @@ public class PathOutliner {
 	/// colour. The loop stops on returning to start, or at the end edge of an open chain, which
 	/// has no quad of its own.
 	/// </summary>
-	private void FlushCountour(RawVertexBuffer buffer, Edge start) {
+	private void FlushContour(RawVertexBuffer buffer, Edge start) {
 		var current = start;
 		var vertex = UIVertex.simpleVert;
 

@@ -64,7 +64,7 @@ public class ProgressController : MonoBehaviour {
 	}
 	
 	IEnumerator WaitProcessResultStep(){
-		yield return new WaitForSeconds (Settings.RESULT_STEMP_TIME);
+		yield return new WaitForSeconds (Settings.RESULT_STEP_TIME);
 		ProcessResultStep ();
 	}
 
@@ -84,9 +84,9 @@ public class ProgressController : MonoBehaviour {
 		if (!isWin)
 			return;
 		TextShowerManager.Inst.Show (LanguageManager.Instance.GetTextValue ("SHOWER_SKILL_5"));
-		AirController[] auairs = levelController.GetAirs();
+		AirController[] allAirs = levelController.GetAirs();
 		
-		foreach (AirController air in auairs) {
+		foreach (AirController air in allAirs) {
 			
 			if(!air.InGame || air.InDeck) {
 				continue;
@@ -97,7 +97,7 @@ public class ProgressController : MonoBehaviour {
 		
 	}
 	
-	private bool CheckLiders(){
+	private bool CheckLeaders(){
 		
 		AirController[] airs = levelController.GetLeaderAirs ();
 		bool isWin = false;
@@ -113,9 +113,9 @@ public class ProgressController : MonoBehaviour {
 		if (!isWin)
 			return false;
 		TextShowerManager.Inst.Show (LanguageManager.Instance.GetTextValue ("SHOWER_SKILL_4"));	
-		AirController[] auairs = levelController.GetAirs();
+		AirController[] allAirs = levelController.GetAirs();
 		
-		foreach (AirController air in auairs) {
+		foreach (AirController air in allAirs) {
 			
 			if(!air.InGame || air.InDeck) {
 				continue;
@@ -151,9 +151,9 @@ public class ProgressController : MonoBehaviour {
 			
 			return false;
 		}
-		AirController[] ariss = levelController.GetAirs ();
+		AirController[] allAirs = levelController.GetAirs ();
 
-		foreach (AirController air in ariss) {
+		foreach (AirController air in allAirs) {
 			if (air.Model.skill == 3 && air.InDeck) {
 				TextShowerManager.Inst.Show (LanguageManager.Instance.GetTextValue ("SHOWER_SKILL_3"));	
 				return true;
@@ -180,9 +180,9 @@ public class ProgressController : MonoBehaviour {
 		}
 		
 		if (isWin) {
-			AirController[] auairs = levelController.GetAirs();
+			AirController[] allAirs = levelController.GetAirs();
 
-			foreach (AirController air in auairs) {
+			foreach (AirController air in allAirs) {
 				
 				if(air.Model.skill == 1) {
 					TextShowerManager.Inst.Show (LanguageManager.Instance.GetTextValue ("SHOWER_SKILL_1"));
@@ -199,7 +199,7 @@ public class ProgressController : MonoBehaviour {
 		if (!useReplay) {
 			// The Jokers skill runs only when no Leader won, so the two reversals never apply on
 			// the same step.
-			if (!CheckLiders ()) {
+			if (!CheckLeaders ()) {
 				CheckJokers();
 			}
 
@@ -471,12 +471,12 @@ public class ProgressController : MonoBehaviour {
 			if (CurrentEnemyStep) {
 				// Extra move: the gain since the last check as a percent of total power; a gain of
 				// 30 out of 200 is 15. Integer division rounds down, and a TotalPower of 0 throws.
-				int val_1 = (EnemyPowerWin - enemyOldPerWin) * 100 / TotalPower;
-				extraMove = val_1 >= Settings.EXTRA_MOVE;
+				int gainPercent = (EnemyPowerWin - enemyOldPerWin) * 100 / TotalPower;
+				extraMove = gainPercent >= Settings.EXTRA_MOVE;
 				enemyOldPerWin = EnemyPowerWin;
 			}else {
-				int val_2 = (ImPowerWin - imOldPerWin) * 100 / TotalPower;
-				extraMove = val_2 >= Settings.EXTRA_MOVE;
+				int gainPercent = (ImPowerWin - imOldPerWin) * 100 / TotalPower;
+				extraMove = gainPercent >= Settings.EXTRA_MOVE;
 				imOldPerWin = ImPowerWin;
 			}
 		}
@@ -495,7 +495,7 @@ public class ProgressController : MonoBehaviour {
 			}
 
 			if(!is_last){
-				list[i].Reset2();
+				list[i].ResetScore();
 			}
 		}
 
@@ -506,12 +506,12 @@ public class ProgressController : MonoBehaviour {
 
 		if (DetectedStep) {
 			if (CurrentEnemyStep) {
-				int val_1 = (EnemyPowerWin - enemyOldPerWin) * 100 / TotalPower;
-				extraMove = val_1 >= Settings.EXTRA_MOVE;
+				int gainPercent = (EnemyPowerWin - enemyOldPerWin) * 100 / TotalPower;
+				extraMove = gainPercent >= Settings.EXTRA_MOVE;
 				enemyOldPerWin = EnemyPowerWin;
 			}else {
-				int val_2 = (ImPowerWin - imOldPerWin) * 100 / TotalPower;
-				extraMove = val_2 >= Settings.EXTRA_MOVE;
+				int gainPercent = (ImPowerWin - imOldPerWin) * 100 / TotalPower;
+				extraMove = gainPercent >= Settings.EXTRA_MOVE;
 				imOldPerWin = ImPowerWin;
 			}
 		}

@@ -19,14 +19,14 @@ public class RatingItemUIPrefab : MonoBehaviour
         positionText.text = position + ".";
         this.rating = rating;
         RequestServer req = ApiServer.InfoUser(id);
-        req.Completed += this.OnRegistrationUser;
+        req.Completed += this.OnInfoUser;
         StartCoroutine(req.Execute());
         // Green tint marks the current player's row.
         if (isYou)
             valueText.color = new Color(47.0f / 255.0f, 1.0f, 165.0f / 255.0f);
     }
 
-    void OnRegistrationUser(RequestServer request)
+    void OnInfoUser(RequestServer request)
     {
         if (request.error == null)
         {

@@ -11,10 +11,10 @@ public static class Settings
     public static readonly float PENETRATION_ATTACK = 0.9f;
     public static readonly float PENETRATION_OF_POWER_ATTACK = 0.9f;
 
-    public static readonly float RESULT_STEMP_TIME = 5.0f;
+    public static readonly float RESULT_STEP_TIME = 5.0f;
     public static readonly float WIN_ANGLE = 250.0f;
-    public static readonly float DESPERSION_WIN_ANGLE = 45.0f;
-    public static readonly float ENEMY_STEMP_TIME = 2.0f;
+    public static readonly float DISPERSION_WIN_ANGLE = 45.0f;
+    public static readonly float ENEMY_STEP_TIME = 2.0f;
 
     public static readonly float ONE_STAR_MIN_VALUE = 50.0f;
     public static readonly float TWO_STAR_MIN_VALUE = 75.0f;

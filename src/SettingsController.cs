@@ -88,7 +88,7 @@ public class SettingsController : MonoBehaviour
             Settings.isShowTutorialMain = false;
             TutorialManager.Inst.AllShow(true);
             TutorialManager.Inst.Reset();
-            TutorialManager.Inst.StartWinwow();
+            TutorialManager.Inst.StartWindow();
         }
         else
         {

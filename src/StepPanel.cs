@@ -29,7 +29,7 @@ public class StepPanel : BasePanel
 		// With detectStep the panel shows the your-step text, otherwise the detected text.
 		welcomText.text = stepCfg.detectStep ? LanguageManager.Instance.GetTextValue("STEP_BATTLE_WINDOW_YOU_STEP_DES") : LanguageManager.Instance.GetTextValue("STEP_BATTLE_WINDOW_DETECTED_DES");
 		// Expendable 3 is offered only when it is owned and the step has not been detected.
-		firstEButton.gameObject.SetActive(!progressController.DetectedStep && General.Has(ExpendableManager.Inst.CrateExpendableModel(3)));
+		firstEButton.gameObject.SetActive(!progressController.DetectedStep && General.Has(ExpendableManager.Inst.CreateExpendableModel(3)));
 	}
 
 	void Start()
@@ -65,7 +65,7 @@ public class StepPanel : BasePanel
 		progressController.OnAttack(false);
 		// The item is used up: the attack starts first and only then is the item removed from the
 		// inventory.
-		General.Remove(ExpendableManager.Inst.CrateExpendableModel(3));
+		General.Remove(ExpendableManager.Inst.CreateExpendableModel(3));
 		Hide();
 	}
 }

@@ -42,8 +42,8 @@ public class TutorialManager : MonoBehaviour
     void Awake()
     {
         // A stored 1 means every tutorial is already done, so both screen flags are set to skip.
-        int a = PlayerPrefs.GetInt("firstStart", 0);
-        if (a == 1)
+        int firstStartValue = PlayerPrefs.GetInt("firstStart", 0);
+        if (firstStartValue == 1)
         {
             Settings.isShowTutorialLevel = true;
             Settings.isShowTutorialMain = true;
@@ -109,7 +109,7 @@ public class TutorialManager : MonoBehaviour
         Inst = this;
     }
 
-    public void StartWinwow()
+    public void StartWindow()
     {
         if (Application.loadedLevelName == "Main")
         {
@@ -197,18 +197,18 @@ public class TutorialManager : MonoBehaviour
                 Settings.tutorialList[i] = list[i].isShowed;
             }
         }
-        List<int> a = new List<int>(GetModel().compliteList);
-        a.Add(value);
-        GetModel().compliteList = a.ToArray();
+        List<int> completed = new List<int>(GetModel().compliteList);
+        completed.Add(value);
+        GetModel().compliteList = completed.ToArray();
         SaveModel();
     }
 
     bool GetComplite(int value)
     {
-        int[] a = GetModel().compliteList;
-        for (int i = 0; i < a.Length; i++)
+        int[] completed = GetModel().compliteList;
+        for (int i = 0; i < completed.Length; i++)
         {
-            if (a[i] == value)
+            if (completed[i] == value)
                 return true;
         }
         return false;
@@ -223,15 +223,15 @@ public class TutorialManager : MonoBehaviour
         int code = window.GetCode();
         if (GetComplite(code))
             return;
-        foreach (Item s in list)
+        foreach (Item item in list)
         {
-            if (s.window == window)
+            if (item.window == window)
             {
-                if (!s.isShowed)
+                if (!item.isShowed)
                     break;
 
                 curWindow = window;
-                curTut = s.tut;
+                curTut = item.tut;
                 button.gameObject.SetActive(true);
                 OpenCurTut();
                 break;

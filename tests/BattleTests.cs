@@ -90,7 +90,7 @@ public class BattleTests
         Assert.Contains("YouProgress: 20%", screen);
         Assert.False(Progress.CurrentEnemyStep);
 
-        // Nothing won: the rival's step, ENEMY_STEMP_TIME later.
+        // Nothing won: the rival's step, ENEMY_STEP_TIME later.
         Game.Do("click StepPanel/Start", "swipe 0 300", "wait 5", "wait 0.5");
         Assert.True(Progress.CurrentEnemyStep);
         Assert.Equal(Vector3.zero, Card(19).GetComponent<Rigidbody>().velocity);
