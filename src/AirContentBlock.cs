@@ -36,7 +36,7 @@ public class AirContentBlock : BaseContentBlock
 	
 	private AirUIPrefab CreateAirs()
 	{
-		GameObject obj = (GameObject)Instantiate(airUIPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
+		GameObject obj = Instantiate(airUIPrefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
 		obj.transform.SetParent(transform, false);
 		return obj.GetComponent<AirUIPrefab>();
 	}

@@ -13,8 +13,7 @@ public class AirPrefab : MonoBehaviour
         material[1] = createCarMaterial(model.id);
         material[2] = createBaseMaterial(model.group);
         GetComponent<MeshRenderer>().materials = material;
-        AirController c = GetComponent<AirController>().Init(model, this);
-        return c;
+        return GetComponent<AirController>().Init(model, this);
     }
 
     static Material createCarMaterial(int id)

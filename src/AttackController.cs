@@ -52,7 +52,7 @@ public class AttackController : MonoBehaviour {
 			stepSpeed *= Settings.PENETRATION_ATTACK;
 			// power / 10 is integer division, so only every full 10 of power adds one more factor;
 			// power 25 gives an exponent of 2.
-			stepSpeed *= Mathf.Pow(Settings.PENETRATION_OF_POWER_ATTACK, (float)(airs[i].Model.power / 10));
+			stepSpeed *= Mathf.Pow(Settings.PENETRATION_OF_POWER_ATTACK, airs[i].Model.power / 10);
 			airs[i].SetAttack (new Vector3 (direction.x, 0, direction.y) * stepSpeed, enemy);
 		}
 	}

@@ -14,7 +14,7 @@ public class BoostContentBlock : BaseContentBlock {
 	}
 	
 	private void CreateBoost(BoostModel model){
-		GameObject obj = GameObject.Instantiate(boostUIPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(boostUIPrefab);
 		obj.transform.SetParent(transform, false);
 		BoostUIPrefab prefab = obj.GetComponent<BoostUIPrefab>();
 		prefab.Model = model;

@@ -16,7 +16,7 @@ public class BuyContentBlock : BaseContentBlock {
 	
 	private void CreateBuyItem(BuyModel model)
 	{
-		GameObject obj = GameObject.Instantiate(buyItemUIPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(buyItemUIPrefab);
 		obj.transform.SetParent(transform, false);
 		BuyItemUIPrefab prefab = obj.GetComponent<BuyItemUIPrefab>();
 		prefab.Model = model;	

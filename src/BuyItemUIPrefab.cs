@@ -39,7 +39,6 @@ public class BuyItemUIPrefab : MonoBehaviour
             // If PURCHASE_VALUE does not parse, pv becomes 0 and the price shows 0.
             float.TryParse(SmartLocalization.LanguageManager.Instance.GetTextValue("PURCHASE_VALUE"), out pv);
             pv *= value.costReal;
-            string format = pv.ToString("N2");
             // The price format string receives pv as a float.
             costRealText.text = string.Format(SmartLocalization.LanguageManager.Instance.GetTextValue("PURCHASE_TEXT"), pv);
             model = value;

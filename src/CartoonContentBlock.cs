@@ -32,7 +32,7 @@ public class CartoonContentBlock : BaseContentBlock {
 		// Every cartoon is shown with the same cost.
 		model.cost = 500;
 
-		GameObject obj = GameObject.Instantiate(customUIPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(customUIPrefab);
 		obj.transform.SetParent(transform, false);
 		CartoonUIPrefab prefab = obj.GetComponent<CartoonUIPrefab>();
 		prefab.Model = model;

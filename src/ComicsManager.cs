@@ -145,13 +145,6 @@ public class ComicsManager : MonoBehaviour
     /// </summary>
     private void SaveOpenedCartoon()
     {
-
-        string str = Settings.CartoonsOpen[0].ToString();
-
-        for (int i = 1; i < Settings.CartoonsOpen.Length; i++)
-        {
-            str += Settings.CartoonsOpen[i].ToString();
-        }
         for (int i = 0; i < Settings.CartoonsOpen.Length; i++)
         {
             PlayerPrefs.SetInt("CartoonOpen" + (i + 1).ToString(), Settings.CartoonsOpen[i]);

@@ -8,7 +8,7 @@ public class CommonCanvas : MonoBehaviour {
 	// Use this for initialization
 	void Awake () {
 		// The level UI is created at runtime and wired up here, before other Start methods run.
-		GameObject levelUIObj = Instantiate(AirAssets.GetInst().GetLevelUIPrefab()) as GameObject;
+		GameObject levelUIObj = Instantiate(AirAssets.GetInst().GetLevelUIPrefab());
 		// Passing false keeps the prefab's local layout instead of its world position.
 		levelUIObj.transform.SetParent(transform, false);
 		levelUIObj.GetComponent<LevelUIPrefab>().stepPanel.progressController = progressController;

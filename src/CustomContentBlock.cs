@@ -24,7 +24,7 @@ public class CustomContentBlock : BaseContentBlock {
 		if(my && !General.Has(model) && model.id != 1){
 			return;
 		}
-		GameObject obj = GameObject.Instantiate(customUIPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(customUIPrefab);
 		obj.transform.SetParent(transform, false);
 		CustomUIPrefab prefab = obj.GetComponent<CustomUIPrefab>();
 		prefab.Model = model;

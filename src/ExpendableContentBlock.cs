@@ -14,7 +14,7 @@ public class ExpendableContentBlock : BaseContentBlock {
 	}
 
 	private void CreateExpendable(ExpendableModel model, bool my){
-		GameObject obj = GameObject.Instantiate(expendableUIPrefab) as GameObject;
+		GameObject obj = GameObject.Instantiate(expendableUIPrefab);
 		obj.transform.SetParent(transform, false);
 		ExpendableUIPrefab prefab = obj.GetComponent<ExpendableUIPrefab>();
 		prefab.my = my;

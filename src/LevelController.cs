@@ -151,7 +151,7 @@ public class LevelController : MonoBehaviour {
 	
 	/* InitAir method create new air to the battle*/
 	AirController InitAir(AirModel model, int index){
-		GameObject newAir = (GameObject)Instantiate (airPrefab, CreatePosition (index), CreateRotation(index));
+		GameObject newAir = Instantiate (airPrefab, CreatePosition (index), CreateRotation(index));
 		return newAir.GetComponent<AirPrefab>().Init(model);
 	}
 

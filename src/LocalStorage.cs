@@ -31,8 +31,7 @@ public static class LocalStorage
         bf.Binder = new LocalTypesBinder();
         using (FileStream file = File.Open(UnityEngine.Application.persistentDataPath + fileName, FileMode.Open))
         {
-            object obj = bf.Deserialize(file);
-            return obj;
+            return bf.Deserialize(file);
         }
     }
 

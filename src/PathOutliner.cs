@@ -279,7 +279,6 @@ public class PathOutliner {
 	/// </summary>
 	private void FlushContour(RawVertexBuffer buffer, Edge start) {
 		var current = start;
-		var vertex = UIVertex.simpleVert;
 
 		while (true) {
 			if (current.parent != null && current.next != null) {

@@ -527,7 +527,7 @@ public class ProgressController : MonoBehaviour {
 		
 		// The match ends once the enemy reaches the one-star percentage of total power, or once
 		// every bit of weight has been taken.
-		if (((float)EnemyPowerWin / (float)TotalPower) * 100 >= Settings.ONE_STAR_MIN_VALUE) {
+		if (((float)EnemyPowerWin / TotalPower) * 100 >= Settings.ONE_STAR_MIN_VALUE) {
 			return true;
 		}
 		

@@ -87,7 +87,7 @@ public class Sector : MaskableGraphic {
 	/// so a 180° sector gets ceil(25)=25 steps.
 	/// </summary>
 	private void FillVertexBuffer(RawVertexBuffer vbo) {
-		var angleStep = 360.0f / (float)(resolution);
+		var angleStep = 360.0f / resolution;
 
 		var steps = Mathf.CeilToInt(angle / angleStep);
 		var angleStepStroke = angle / steps;

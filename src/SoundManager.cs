@@ -89,7 +89,7 @@ public class SoundManager : MonoBehaviour
     {
         this.setObj = setObj;
         efxSources = new List<AudioSource>();
-        musicSource = setObj.AddComponent<AudioSource>() as AudioSource;
+        musicSource = setObj.AddComponent<AudioSource>();
         musicSource.volume = musicVolume;
         musicSource.loop = true;
         InitVolume();
@@ -166,7 +166,7 @@ public class SoundManager : MonoBehaviour
 
         if (source == null)
         {
-            source = setObj.AddComponent<AudioSource>() as AudioSource;
+            source = setObj.AddComponent<AudioSource>();
             efxSources.Add(source);
         }
 

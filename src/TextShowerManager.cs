@@ -20,7 +20,7 @@ public class TextShowerManager : MonoBehaviour
 
     public void Show(string value)
     {
-        TextShower s = (Instantiate(AirAssets.GetInst().GetShowerPrefab()) as GameObject).GetComponent<TextShower>();
+        TextShower s = Instantiate(AirAssets.GetInst().GetShowerPrefab()).GetComponent<TextShower>();
         s.transform.SetParent(parent.transform, false);
         s.Show(value);
     }
