@@ -88,7 +88,7 @@ public class AssetBundleUnload : MonoBehaviour {
 
 		// Card ids 1 to 100 map to list index id-1 in GetCardByName, so the loop order sets the
 		// lookup order.
-		for (int i = 1; i <= 100; i++) {
+		for (int i = 1; i <= Settings.TOTAL_AIRS_IN_GAME; i++) {
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/airs/" + i, i.ToString(), typeof(Sprite));
 			// A null operation (no connection) is asked for again a second later, so the load goes on
 			// where it stopped.
@@ -177,7 +177,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			CartoonsList.Add(go);
         }
 
-		for (int i = 1; i <= 4; i++) 
+		for (int i = 1; i <= Settings.TOTAL_SHIRTS_IN_GAME; i++) 
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/shirts/" + i, "shirt_" + i.ToString(), typeof(Sprite));
 			if (request1 == null)
@@ -194,7 +194,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			ShirtList.Add(go);
         }
 
-		for (int i = 1; i <= 3; i++) 
+		for (int i = 1; i <= Settings.BOOST_COUNT; i++) 
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/boosts/" + i, i.ToString(), typeof(Sprite));
 			if (request1 == null)
@@ -211,7 +211,7 @@ public class AssetBundleUnload : MonoBehaviour {
 			BoostsList.Add(go);
         }
 
-		for (int i = 1; i <= 4; i++) 
+		for (int i = 1; i <= Settings.EXPENDABLE_COUNT; i++) 
 		{
 			AssetBundleLoadAssetOperation request1 = AssetBundleManager.LoadAssetAsync("resources/images/expendables/" + i, i.ToString(), typeof(Sprite));
 			if (request1 == null)

@@ -58,7 +58,7 @@ public class TutorialManager : MonoBehaviour
             }
 
             firstStart = true;
-            if (Application.loadedLevelName == "Main")
+            if (Application.loadedLevelName == ScenesManager.MAIN_SCENE)
             {
                 if (Settings.tutorialList == null)
                 {
@@ -79,7 +79,7 @@ public class TutorialManager : MonoBehaviour
         }
         // On the Main screen, shown state comes from Settings.tutorialList, which must hold at
         // least list.Length entries.
-        if (Application.loadedLevelName == "Main" && Settings.tutorialList != null)
+        if (Application.loadedLevelName == ScenesManager.MAIN_SCENE && Settings.tutorialList != null)
         {
             for (int i = 0; i < list.Length; i++)
             {
@@ -87,7 +87,7 @@ public class TutorialManager : MonoBehaviour
             }
         }
 
-        if (Application.loadedLevelName != "Main")
+        if (Application.loadedLevelName != ScenesManager.MAIN_SCENE)
         {
             if (!Settings.isShowTutorialLevel && firstStart)
             {
@@ -111,7 +111,7 @@ public class TutorialManager : MonoBehaviour
 
     public void StartWindow()
     {
-        if (Application.loadedLevelName == "Main")
+        if (Application.loadedLevelName == ScenesManager.MAIN_SCENE)
         {
             if (Settings.tutorialList == null)
             {
@@ -190,7 +190,7 @@ public class TutorialManager : MonoBehaviour
             }
         }
         CheckTutorial();
-        if (Application.loadedLevelName == "Main")
+        if (Application.loadedLevelName == ScenesManager.MAIN_SCENE)
         {
             for (int i = 0; i < list.Length; i++)
             {
@@ -269,7 +269,7 @@ public class TutorialManager : MonoBehaviour
             }
         }
         // A level screen counts as finished after one tutorial; Main needs six.
-        if (Application.loadedLevelName != "Main")
+        if (Application.loadedLevelName != ScenesManager.MAIN_SCENE)
         {
             if (count >= 1)
             {

@@ -60,9 +60,9 @@ public class UpPanel : BasePanel
 			count += models[i].amount;
 			power += models[i].power * models[i].amount;
 		}
-		// The count of planes is shown against a fixed cap of 100; the computed power is not
-		// shown.
-		powersValeText.text = count.ToString() + "/100";
+		// The count of planes is shown against the number of cars in the game; the computed power
+		// is not shown.
+		powersValeText.text = count.ToString() + "/" + Settings.TOTAL_AIRS_IN_GAME;
 	}
 
 	public void UpdateWeight()
